@@ -162,7 +162,7 @@ namespace QuaroRio.Application{
 			Storage.SetInt(PrefKey.level, values.level);
 			Storage.Save();
 
-			TrackCounter.UpdateCounter(CountType.Level, values.level);
+			TrackCounter.UpdateCounter(CountType.lvl, values.level);
 			Tracker.LevelEvents.Send(values.level);
 		}
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using QuaroRio.Application.Entities;
 using QuaroRio.Application.Misc;
 using QuaroRio.Application.Popups;
-using QuaroRio.Application.PopUps;
 using DG.Tweening;
 
 namespace QuaroRio.Application

@@ -123,7 +123,7 @@ namespace QuaroRio.Application.Misc
         {
             Ad.Show
                 (
-                    Ad.Type.R_SKIP,
+                    Ad.Type.INCENTIVIZED,
                     state =>
                     {
                         if (state)

@@ -92,7 +92,7 @@ namespace QuaroRio.Application.Misc
                 {
                     controller.Resume();
                 },
-                controller.counter.IsPlateUnlock(plateIndex) ? UnlockSkin.UnlockType.FOOTER : UnlockSkin.UnlockType.HEADER
+                controller.counter.IsPlateUnlock(plateIndex) ? UnlockSkin.UnlockType.UNLOCKED : UnlockSkin.UnlockType.NEXTSKIN
             );
         }
 

@@ -18,7 +18,7 @@ namespace QuaroRio.Application.Popups
         public Audio audio;
 
         [Header("CurrencyMission references")]
-        public Entities.Text text;
+        public QuaroRio.Entities.Text text;
 
         public Node mission;
         public Node currency;
@@ -308,7 +308,7 @@ namespace QuaroRio.Application.Popups
         [Serializable]
         public struct Buttons
         {
-            public Entities.Button close;
+            public QuaroRio.Entities.Button close;
         }
 
         [Serializable]

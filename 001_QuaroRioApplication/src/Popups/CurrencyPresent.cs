@@ -313,7 +313,7 @@ namespace QuaroRio.Application.Popups
         {
             // The first callback gets the ad result; only on success is this pop-up torn down and
             // shown again as SECOND, which grants another 50, doubling the reward.
-            Ad.Show(Ad.Type.INTERSTITIAL_VIDEO, (state) =>
+            Ad.Show(Ad.Type.INCENTIVIZED, (state) =>
             {
                 if (state)
                 {

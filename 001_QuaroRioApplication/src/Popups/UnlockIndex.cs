@@ -71,7 +71,7 @@ namespace QuaroRio.Application.Popups
         /// </summary>
         /// <param name="index">The index of the object to be shown</param>
         /// <param name="type">the type of this object</param>
-        public virtual void Show(int index, Item.Type type, Action action) {
+        public virtual void Show(int index, Item.Type type, System.Action action) {
             // The action is stored so OnClose can pass it back into Hide when the player closes
             // the popup.
             this.hideAction = action;

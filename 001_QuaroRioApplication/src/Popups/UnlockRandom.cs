@@ -22,9 +22,9 @@ namespace QuaroRio.Application.Popups
         [Serializable]
         public struct Texts
         {
-            public Entities.Text title1;
-            public Entities.Text title2;
-            public Entities.Text title3;
+            public Text title1;
+            public Text title2;
+            public Text title3;
         }
 
         [Serializable]
@@ -70,7 +70,7 @@ namespace QuaroRio.Application.Popups
         /// <summary>
         /// The action is kept as hideAction and runs when the popup is hidden through OnClose.
         /// </summary>
-        public virtual void Show(Item.Type type, Action action, bool currency = true)
+        public virtual void Show(Item.Type type, System.Action action, bool currency = true)
         {
             hideAction = action;
 

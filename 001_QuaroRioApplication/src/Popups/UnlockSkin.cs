@@ -28,8 +28,8 @@ namespace QuaroRio.Application.Popups
         [Serializable]
         public struct Texts
         {
-            public Entities.Text title;
-            public Entities.Text desc;
+            public Text title;
+            public Text desc;
         }
 
         [Serializable]
@@ -68,7 +68,7 @@ namespace QuaroRio.Application.Popups
             controller.Resume();
         } // End of OnHide
 
-        public virtual void Show(Action action, UnlockType unlockType = UnlockType.NONE)
+        public virtual void Show(System.Action action, UnlockType unlockType = UnlockType.NONE)
         {
             hideAction = action;
 

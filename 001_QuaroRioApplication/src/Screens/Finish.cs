@@ -8,7 +8,7 @@ using DG.Tweening;
 namespace QuaroRio.Application.Screens
 {
 	using Audio;
-	using Entities;
+	using QuaroRio.Entities;
 
 	using QuaroRio.Application.Misc;
 

@@ -8,7 +8,7 @@ using DG.Tweening;
 namespace QuaroRio.Application.Screens
 {
 	using Audio;
-	using Entities;
+	using QuaroRio.Entities;
 
 	using QuaroRio.Application.Misc;
 
@@ -402,14 +402,14 @@ namespace QuaroRio.Application.Screens
 		{
             switch (Ad.state)
             {
-                case Ad.State.ENABLED:
+                case Ad.State.ENABLE:
                     buttons.noads.SetInteractions(true);
 					// The two colours mark the no-ads button as active or greyed out. Any other
 					// Ad.state leaves the button unchanged.
 					buttons.noads.SetColor(1.0, 0.7254901960784313, 0.0, 1.0);
                     break;
 
-                case Ad.State.DISABLED:
+                case Ad.State.DISABLE:
                     buttons.noads.SetInteractions(false);
                     buttons.noads.SetColor(0.48627450980392156, 0.48627450980392156, 0.48627450980392156, 1.0);
                     break;
@@ -459,7 +459,7 @@ namespace QuaroRio.Application.Screens
 				{
 					if(state)
 					{
-						// Ads are disabled before UpdateAd, so the button reads the DISABLED state
+						// Ads are disabled before UpdateAd, so the button reads the DISABLE state
 						// and greys itself out.
 						Ad.Disable();
 						UpdateAd();

@@ -240,7 +240,7 @@ namespace QuaroRio.Application.Screens
             Ad.rewardType = RewardType.REVIVE;
             Ad.Show
             (
-                 Ad.Type.REWARDED,
+                 Ad.Type.INCENTIVIZED,
                  (Boolean state) =>
                  {
                      // Only a completed reward resumes the level: the background is cleared and

@@ -12,6 +12,9 @@ namespace QuaroRio.Application.Screens
         [Header("Screen references")]
         public Controller controller;
 
+        [System.Serializable]
+        public struct Texts { }
+
         public override bool CustomShow()
         {
             return false;

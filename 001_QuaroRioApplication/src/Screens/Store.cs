@@ -366,7 +366,7 @@ namespace QuaroRio.Application.Screens
         {
             Ad.Show
             (
-                 Ad.Type.REWARDED,
+                 Ad.Type.INCENTIVIZED,
                  (Boolean state) =>
                  {
                      if (state)

@@ -411,7 +411,7 @@ namespace QuaroRio.Application.Screens
         {
             // The first callback receives whether the rewarded ad succeeded. The second shows or
             // hides the process popup according to its flag.
-            Platform.Ad.Show(Platform.Ad.Type.REWARDED, delegate(bool state) 
+            Platform.Ad.Show(Platform.Ad.Type.INCENTIVIZED, delegate(bool state) 
             {
                 if(state)
                 {

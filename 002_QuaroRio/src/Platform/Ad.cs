@@ -4,7 +4,6 @@ using GoogleMobileAds;
 using GoogleMobileAds.Api;
 using QuaroRio;
 using QuaroRio.Audio;
-using QuaroRio.Tracker;
 using DG.Tweening;
 
 namespace QuaroRio.Platform
@@ -543,13 +542,13 @@ namespace QuaroRio.Platform
                 // When music is disabled, sources paused by OnPause stay paused.
                 switch (Music.state)
                 {
-                    case Music.State.ENABLE:
+                    case Music.State.ON:
                         foreach (AudioSource audioSource in Resources.FindObjectsOfTypeAll(typeof(AudioSource)) as AudioSource[])
                         {
                             audioSource.UnPause();
                         }
                         break;
-                    case Music.State.DISABLE:
+                    case Music.State.OFF:
                         break;
                 }
             }
@@ -691,7 +690,7 @@ namespace QuaroRio.Platform
                             Tweener_Misc.Finish(QuaroRio.Settings.GetController(), () =>
                             {
                                 Tracker.AdsEvents.Send(AdsEvent.videoads_finish, Ad.rewardType.ToString());
-                                Tracker.TrackCounter.OnCounter(CountType.pro_rad_finish);
+                                TrackCounter.OnCounter(CountType.pro_rad_finish);
 
                                 // Holds interstitials back for delayLastRewardedVideo seconds, as
                                 // checked in AreInterstitialConditionsMet.
@@ -740,7 +739,7 @@ namespace QuaroRio.Platform
                                 Ad.OnIncentivizedError();
 
                                 Tracker.AdsEvents.Send(AdsEvent.videoads_click, Ad.rewardType.ToString());
-                                Tracker.TrackCounter.OnCounter(CountType.pro_rad_click);
+                                TrackCounter.OnCounter(CountType.pro_rad_click);
                             })
                         );
                     };
@@ -769,7 +768,7 @@ namespace QuaroRio.Platform
                     IronSourceEvents.onBannerAdClickedEvent += () =>
                     {
                         Tracker.AdsEvents.Send(AdsEvent.bannerads_click, string.Empty);
-                        Tracker.TrackCounter.OnCounter(CountType.pro_bad_click);
+                        TrackCounter.OnCounter(CountType.pro_bad_click);
                     };
                     IronSourceEvents.onBannerAdLoadedEvent += () =>
                     {
@@ -778,7 +777,7 @@ namespace QuaroRio.Platform
                         Ad.OnBannerSuccess();
 
                         Tracker.AdsEvents.Send(AdsEvent.bannerads_show, string.Empty);
-                        Tracker.TrackCounter.OnCounter(CountType.pro_bad_imp);
+                        TrackCounter.OnCounter(CountType.pro_bad_imp);
                     };
                     IronSourceEvents.onBannerAdLoadFailedEvent += (IronSourceError error) =>
                     {
@@ -808,7 +807,7 @@ namespace QuaroRio.Platform
                         Ad.OnPause();
 
                         Tracker.AdsEvents.Send(AdsEvent.fullads_show, string.Empty);
-                        Tracker.TrackCounter.OnCounter(CountType.pro_fad_imp);
+                        TrackCounter.OnCounter(CountType.pro_fad_imp);
 
                         counters.lastInterstitialTime = Time.unscaledTime;
                         // Persisted so that AreInterstitialConditionsMet uses the interval and
@@ -822,7 +821,7 @@ namespace QuaroRio.Platform
                         Ad.OnInterstitialError();
 
                         Tracker.AdsEvents.Send(AdsEvent.fullads_finish, string.Empty);
-                        Tracker.TrackCounter.OnCounter(CountType.pro_fad_finish);
+                        TrackCounter.OnCounter(CountType.pro_fad_finish);
                     };
                     IronSourceEvents.onInterstitialAdShowFailedEvent += (IronSourceError error) =>
                     {
@@ -836,7 +835,7 @@ namespace QuaroRio.Platform
                         Ad.OnInterstitialError();
 
                         Tracker.AdsEvents.Send(AdsEvent.fullads_click, string.Empty);
-                        Tracker.TrackCounter.OnCounter(CountType.pro_fad_click);
+                        TrackCounter.OnCounter(CountType.pro_fad_click);
                     };
                     IronSourceEvents.onInterstitialAdOpenedEvent += () =>
                     {
@@ -858,7 +857,7 @@ namespace QuaroRio.Platform
                         Ad.OnPause(true);
 
                         Tracker.AdsEvents.Send(AdsEvent.videoads_show, Ad.rewardType.ToString());
-                        Tracker.TrackCounter.OnCounter(CountType.pro_rad_imp);
+                        TrackCounter.OnCounter(CountType.pro_rad_imp);
                     };
                     IronSourceEvents.onRewardedVideoAdClosedEvent += () =>
                     {
@@ -867,7 +866,7 @@ namespace QuaroRio.Platform
                     IronSourceEvents.onRewardedVideoAdClickedEvent += (IronSourcePlacement e) =>
                     {
                         Tracker.AdsEvents.Send(AdsEvent.videoads_click, Ad.rewardType.ToString());
-                        Tracker.TrackCounter.OnCounter(CountType.pro_rad_click);
+                        TrackCounter.OnCounter(CountType.pro_rad_click);
                     };
                     IronSourceEvents.onRewardedVideoAdStartedEvent += () =>
                     {
@@ -882,7 +881,7 @@ namespace QuaroRio.Platform
                         Ad.OnIncentivizedSuccess();
 
                         Tracker.AdsEvents.Send(AdsEvent.videoads_finish, Ad.rewardType.ToString());
-                        Tracker.TrackCounter.OnCounter(CountType.pro_rad_finish);
+                        TrackCounter.OnCounter(CountType.pro_rad_finish);
 
                         counters.lastRewardedVideoTime = Time.unscaledTime;
                     };

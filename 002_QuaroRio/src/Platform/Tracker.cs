@@ -404,11 +404,11 @@ namespace QuaroRio.Platform
                             // User properties are set before LogEvent so the event goes out with
                             // the current values. While Firebase is not loaded, both the
                             // properties and the event are skipped, not queued.
-                            if (Firebase.firebaseLoaded)
+                            if (Firebase.Parameters.firebaseLoaded)
                                 FirebaseAnalytics.SetUserProperty(entry.Key, entry.Value);                            
                         }
 
-                        if (Firebase.firebaseLoaded)
+                        if (Firebase.Parameters.firebaseLoaded)
                             FirebaseAnalytics.LogEvent(name, parametersFire.ToArray());
 
                         // This log line is printed even when Firebase was not loaded and nothing

@@ -49,7 +49,7 @@ namespace QuaroRio.Screens
         *  \fn Hide() 
         *  \return void
         */
-        public void Hide(System.Action action = null)
+        public void Hide(System.Action hide = null)
         {
             // Calling this on a screen that is already hidden runs the action immediately. While
             // the hide tween is running, the action is dropped.
@@ -57,7 +57,7 @@ namespace QuaroRio.Screens
             {
                 if (GetTween("tween.hide") == null)
                 {
-                    hideAction = action;
+                    hideAction = hide;
                     if (CustomHide() == false)
                     {
                         Destroy();
@@ -68,7 +68,7 @@ namespace QuaroRio.Screens
             }
             else
             {
-                if (action != null) action();
+                if (hide != null) hide();
             }
         }
         /**

@@ -213,7 +213,7 @@ namespace QuaroRio.Application.Misc.Buttons
                     
                     ChangeState(State.NORMAL);
 
-                    Ad.Hide(Ad.Type.Interstitial);
+                    Ad.Hide(Ad.Type.INTERSTITIAL);
 
                     controller.popups.currency.present.Show(Popups.CurrencyPresent.Type.FIRST);
                     break;

@@ -1,0 +1,8 @@
+namespace QuaroRio.Application
+{
+    public enum GameMode
+    {
+        NONE,
+        ENDLESS
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace QuaroRio.Application.Screens
+{
+    public partial class Rent
+    {
+        [Serializable]
+        public struct Buttons
+        {
+        }
+    }
+}

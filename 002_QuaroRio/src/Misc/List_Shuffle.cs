@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace QuaroRio
+{
+	public static class List_Shuffle
+	{
+		/// <summary>
+		/// Puts the elements in a random order, in place (Fisher-Yates).
+		/// </summary>
+		public static void Shuffle<T>(this List<T> list)
+		{
+			for (int i = list.Count - 1; i > 0; i--)
+			{
+				int j = UnityEngine.Random.Range(0, i + 1);
+				T element = list[i];
+				list[i] = list[j];
+				list[j] = element;
+			}
+		}
+	}
+}
