@@ -34,6 +34,7 @@ namespace QuaroRio.Player
 			On(s.game.buttons.policy, s.game.OnPrivacyPolicy);
 			On(game.Find("pause").GetComponent<Button>(), () => s.game.OnPause());
 			On(game.Find("mainMenu/wheel").GetComponent<Button>(), () => c.ChangeState(Controller.State.WHEEL));
+			On(game.Find("mainMenu/capture").GetComponent<Button>(), () => c.ChangeState(Controller.State.CAPTURE));
 
 			On(s.prepare.buttons.more, s.prepare.ShowSetting);
 			On(s.prepare.buttons.store, s.prepare.OnStore);

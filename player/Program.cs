@@ -6,20 +6,22 @@ namespace QuaroRio.Player
 {
 	/// <summary>
 	/// Starts the game and reads commands from standard input, one per line:
-	/// wait S, tap PATH, down, up, screen, quit. Option --data DIR: the saved-data folder
-	/// (default: ./data).
+	/// wait S, tap PATH, down, up, screen, quit. Options: --data DIR, the saved-data folder
+	/// (default: quarorio-player in the system's temp folder, kept between runs); --offline, the
+	/// device has no internet connection.
 	/// </summary>
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
-			string data = "data";
+			string data = Path.Combine(Path.GetTempPath(), "quarorio-player");
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+				else if (args[i] == "--offline") UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.NotReachable;
 				else
 				{
-					Console.Error.WriteLine("usage: player [--data DIR]");
+					Console.Error.WriteLine("usage: player [--data DIR] [--offline]");
 					return 2;
 				}
 			}

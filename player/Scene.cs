@@ -80,6 +80,8 @@ namespace QuaroRio.Player
 				new ControllerApplications.Info { id = "1000002", name = "Color Rush", bundle = "com.quarorio.colorrush" }
 			};
 			Cameras();
+			Ball ball = Make<Ball>(controller.character, "ball", true, false);
+			ball.collider = ball.gameObject.AddComponent<Collider>();
 			Generator();
 			Environment();
 			Elements();
@@ -117,7 +119,7 @@ namespace QuaroRio.Player
 						bool childUi = ui || typeof(QuaroRio.Screens.Screen).IsAssignableFrom(t) || typeof(QuaroRio.Popups.Popup).IsAssignableFrom(t);
 						string key = host.GetType().Name + "." + name;
 						bool active = !childUi || !typeof(Node).IsAssignableFrom(t) || shown.Contains(key);
-						Component c = Make(host.gameObject, name, Concrete(t), active, childUi);
+						Component c = Make(host.gameObject, name, t, active, childUi);
 						if (c is Text text && formats.TryGetValue(key, out string format)) text.format = format;
 						if (top && t.Assembly == game && t != typeof(Node)) single[t] = c;
 						f.SetValue(target, c);
@@ -153,16 +155,12 @@ namespace QuaroRio.Player
 		}
 
 		/// <summary>
-		/// Links made while the game runs (a plate and its arches) and the pools, set by hand.
+		/// Links made while the game runs (the plate of an arch, the last plate broken) and the
+		/// pools, which are set by hand.
 		/// </summary>
 		static bool Runtime(Type t)
 		{
-			return typeof(Pool).IsAssignableFrom(t) || typeof(Plate).IsAssignableFrom(t) || typeof(Arch).IsAssignableFrom(t) || typeof(PlateDecoration).IsAssignableFrom(t);
-		}
-
-		static Type Concrete(Type t)
-		{
-			return !t.IsAbstract ? t : t.Assembly.GetTypes().First(s => !s.IsAbstract && t.IsAssignableFrom(s));
+			return typeof(Pool).IsAssignableFrom(t) || typeof(Plate).IsAssignableFrom(t);
 		}
 
 		T Make<T>(Component parent, string name, bool active, bool ui) where T : Component
@@ -176,7 +174,8 @@ namespace QuaroRio.Player
 		}
 
 		/// <summary>
-		/// A new child object holding one component of the given type, to be filled later.
+		/// A new child object holding one component of the given type, to be filled later. A node
+		/// placed active is saved as created, as the scene holds a shown node.
 		/// </summary>
 		Component Make(GameObject parent, string name, Type type, bool active, bool ui)
 		{
@@ -184,6 +183,7 @@ namespace QuaroRio.Player
 			go.SetActive(active);
 			go.transform.SetParent(parent.transform, false);
 			Component c = go.AddComponent(type);
+			if (active && c is Node node) node.states.create = true;
 			pending.Enqueue((c, ui));
 			return c;
 		}
@@ -210,15 +210,18 @@ namespace QuaroRio.Player
 		#region Game objects
 		/// <summary>
 		/// The camera rig: the parent that follows the ball and the main camera under it, with the
-		/// post effects and the recorder that the capture screen plays back.
+		/// post effects (bloom on, blur and grayscale at rest) and the recorder that the capture
+		/// screen plays back.
 		/// </summary>
 		void Cameras()
 		{
 			Node main = controller.cameras.main;
 			main.transform.SetParent(controller.cameras.parent.transform, false);
 			main.gameObject.AddComponent<Camera>();
-			main.gameObject.AddComponent<QuaroRio.Post.Bloom>();
-			main.gameObject.AddComponent<QuaroRio.Post.Blur>();
+			QuaroRio.Post.Bloom bloom = main.gameObject.AddComponent<QuaroRio.Post.Bloom>();
+			(bloom.intensity, bloom.threshhold, bloom.blur) = (1, 0.5f, 1);
+			QuaroRio.Post.Blur blur = main.gameObject.AddComponent<QuaroRio.Post.Blur>();
+			(blur.horizontalStep, blur.verticalStep) = (0.5f, 0.5f);
 			main.gameObject.AddComponent<QuaroRio.Post.Grayscale>();
 			QuaroRio.Capture capture = main.gameObject.AddComponent<QuaroRio.Capture>();
 			capture.node = main;
@@ -351,7 +354,7 @@ namespace QuaroRio.Player
 		#region Screens and popups
 		/// <summary>
 		/// The scene's own pieces of the screens: the buttons placed only in the scene (pause, wheel,
-		/// present, socials, store tabs and video), the list prefabs of the store, and nodes whose
+		/// present, capture, socials, store tabs and video), the list prefabs of the store, and nodes whose
 		/// scene object is a display class (promotion days, wheel counter, missions, capture preview).
 		/// </summary>
 		void Screens()
@@ -364,6 +367,7 @@ namespace QuaroRio.Player
 			Make<Button>(s.game, "pause", true, true);
 			Make<QuaroRio.Application.Misc.Buttons.Wheel>(s.game.mainMenu, "wheel", true, true);
 			Make<QuaroRio.Application.Misc.Buttons.Present>(s.game.mainMenu, "present", true, true);
+			Make<Button>(s.game.mainMenu, "capture", true, true);
 
 			s.menu.buttons.facebook = Social(s.menu, "facebook");
 			s.menu.buttons.twitter = Social(s.menu, "twitter");

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using QuaroRio.Application;
@@ -19,10 +20,6 @@ namespace QuaroRio.Player
 		public const float Frame = 1f / 60f;
 
 		public readonly Scene scene;
-		/// <summary>
-		/// Exceptions thrown by the game, one line each.
-		/// </summary>
-		public readonly List<string> errors = new List<string>();
 
 		public Controller Controller
 		{
@@ -37,7 +34,7 @@ namespace QuaroRio.Player
 			Directory.CreateDirectory(dataDir);
 			UnityEngine.Application.persistentDataPath = System.IO.Path.GetFullPath(dataDir);
 			Engine.Clear();
-			scene = Run(() => new Scene());
+			scene = new Scene();
 		}
 
 		/// <summary>
@@ -47,7 +44,7 @@ namespace QuaroRio.Player
 		{
 			for (long i = (long) System.Math.Round(seconds / Frame); i > 0; i--)
 			{
-				Run(() => { Engine.Step(Frame); return 0; });
+				Run(() => Engine.Step(Frame));
 			}
 		}
 
@@ -60,10 +57,10 @@ namespace QuaroRio.Player
 			List<GameObject> found = All().Where(go => Matches(Path(go), path)).ToList();
 			if (found.Count == 0) return "no object " + path;
 			List<GameObject> shown = found.Where(go => go.activeInHierarchy).ToList();
-			if (shown.Count == 0) return Path(found[0]) + " is not shown";
+			if (shown.Count == 0) return found.Count == 1 ? Path(found[0]) + " is not shown" : "nothing shown matches " + path;
 			GameObject target = shown.FirstOrDefault(Taps);
 			if (target == null) return Path(shown[0]) + " does not take taps";
-			Run(() => { ExecuteEvents.PointerClick(target); return 0; });
+			Run(() => ExecuteEvents.PointerClick(target));
 			return null;
 		}
 
@@ -72,7 +69,7 @@ namespace QuaroRio.Player
 		/// </summary>
 		public void Down()
 		{
-			Run(() => { ExecuteEvents.PointerDown(Controller.control.gameObject); return 0; });
+			Run(() => ExecuteEvents.PointerDown(Controller.control.gameObject));
 		}
 
 		/// <summary>
@@ -80,7 +77,7 @@ namespace QuaroRio.Player
 		/// </summary>
 		public void Up()
 		{
-			Run(() => { ExecuteEvents.PointerUp(Controller.control.gameObject); return 0; });
+			Run(() => ExecuteEvents.PointerUp(Controller.control.gameObject));
 		}
 
 		/// <summary>
@@ -90,15 +87,25 @@ namespace QuaroRio.Player
 		public string Screen()
 		{
 			StringBuilder text = new StringBuilder();
+			string last = null, plain = null;
+			int same = 0;
 			foreach (GameObject go in All().Where(go => go.activeInHierarchy && go.GetComponent<Node>() != null && Shows(go)))
 			{
-				text.Append(Path(go));
+				string line = Path(go);
 				TMPro.TextMeshProUGUI label = go.GetComponent<TMPro.TextMeshProUGUI>();
-				if (label != null && !string.IsNullOrEmpty(label.text)) text.Append(" \"").Append(label.text).Append('"');
-				Button button = go.GetComponent<Button>();
-				if (button != null) text.Append(Taps(go) ? " [taps]" : " [no taps]");
-				text.AppendLine();
+				if (label != null && !string.IsNullOrEmpty(label.text)) line += " \"" + label.text + "\"";
+				if (go.GetComponent<Button>() != null) line += Taps(go) ? " [taps]" : " [no taps]";
+				// Plain repeated objects (coins) are counted on one line.
+				string stripped = Regex.Replace(line, "#[0-9]+$", "");
+				if (stripped != line && stripped == plain)
+				{
+					same++;
+					continue;
+				}
+				if (last != null) text.AppendLine(same > 1 ? plain + " x" + same : last);
+				(last, plain, same) = (line, stripped != line ? stripped : null, 1);
 			}
+			if (last != null) text.AppendLine(same > 1 ? plain + " x" + same : last);
 			var values = Controller.counter.values;
 			text.Append("state ").Append(Controller.state)
 				.Append(" | score ").Append(values.score.current)
@@ -152,7 +159,7 @@ namespace QuaroRio.Player
 				}
 				path = path == null ? name : name + "/" + path;
 			}
-			return path;
+			return path ?? go.name;
 		}
 
 		static bool Matches(string path, string end)
@@ -161,21 +168,18 @@ namespace QuaroRio.Player
 		}
 
 		/// <summary>
-		/// Runs a part of the game, reporting what it throws instead of stopping (as the engine logs
-		/// an exception and goes on with the next frame).
+		/// Runs a part of the game. The engine logs what a script throws and goes on; whatever
+		/// still escapes is reported the same way instead of stopping the session.
 		/// </summary>
-		T Run<T>(Func<T> action)
+		static void Run(System.Action action)
 		{
 			try
 			{
-				return action();
+				action();
 			}
 			catch (Exception e)
 			{
-				string line = "[error] " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim();
-				if (errors.Count == 0 || errors[errors.Count - 1] != line) Console.WriteLine(line);
-				errors.Add(line);
-				return default;
+				Debug.LogException(e);
 			}
 		}
 	}

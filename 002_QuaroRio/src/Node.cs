@@ -33,6 +33,11 @@ namespace QuaroRio
 		internal Vector2 size;
 		internal Sprite sprite;
 		bool started;
+		/// <summary>
+		/// Saved as created in the scene: such a node is not created by code but comes and goes
+		/// with the node above it.
+		/// </summary>
+		bool placed;
 
 		private void Awake()
 		{
@@ -42,6 +47,7 @@ namespace QuaroRio
 		{
 			if (started) return;
 			started = true;
+			placed = states.create;
 			OnStart();
 		}
 
@@ -51,7 +57,8 @@ namespace QuaroRio
 		*  \return Node
 		*/
 		/// <summary>
-		/// Stop also stops the node's running tweens first. Created means the GameObject is active.
+		/// Stop also stops the node's running tweens first and brings back the placed nodes under
+		/// it that were destroyed. Created means the GameObject is active.
 		/// </summary>
 		public Node Create(bool stop = false)
 		{
@@ -60,6 +67,7 @@ namespace QuaroRio
 			states.create = true;
 			gameObject.SetActive(true);
 			OnCreate();
+			Placed(transform, true, stop);
 			return this;
 		}
 		/**
@@ -76,8 +84,28 @@ namespace QuaroRio
 			if (stop) StopTweens();
 			states.create = false;
 			OnDestroy();
+			Placed(transform, false, false);
 			gameObject.SetActive(false);
 			if (states.pool) pool.Destroy(poolIndex);
+		}
+
+		/// <summary>
+		/// Runs OnCreate or OnDestroy on the placed nodes under the given transform, through plain
+		/// objects and placed nodes but not through nodes that code creates.
+		/// </summary>
+		static void Placed(Transform parent, bool create, bool again)
+		{
+			foreach (Transform child in parent)
+			{
+				Node node = child.GetComponent<Node>();
+				if (node == null) Placed(child, create, again);
+				else if (node.placed && node.states.create)
+				{
+					if (create) node.OnCreate(); else node.OnDestroy();
+					Placed(child, create, again);
+				}
+				else if (node.placed && create && again) node.Create(true);
+			}
 		}
 
 		public Components GetComponents()

@@ -202,17 +202,22 @@ namespace UnityEngine
 		public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 	}
 
-	/// <summary>A Java class on the device: the stand-in prints each call and returns the default.</summary>
+	/// <summary>A Java class on the device: the stand-in prints each call.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		readonly string className;
 
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-		public void CallStatic(string methodName, params object[] args) { Print(methodName, args); }
+		public void CallStatic(string methodName, params object[] args) { CallStatic<object>(methodName, args); }
+		/// <summary>
+		/// A Java class that a stand-in in this assembly carries under the same full name answers
+		/// through that stand-in's static method; any other call only prints and returns default.
+		/// </summary>
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			Print(methodName, args);
-			return default(T);
+			System.Reflection.MethodInfo method = typeof(AndroidJavaObject).Assembly.GetType(className)?.GetMethod(methodName);
+			return method == null ? default(T) : (T) method.Invoke(null, args);
 		}
 		public void Dispose() { }
 		void Print(string methodName, object[] args) { Console.WriteLine("[device] " + className + "." + methodName + "(" + string.Join(", ", args) + ")"); }

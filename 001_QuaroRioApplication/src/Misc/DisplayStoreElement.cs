@@ -135,7 +135,7 @@ public class DisplayStoreElement : Button
 				// coins.
 				if(item.video > 0)
 				{
-					Ad.Show(Ad.Type.VIDEO, (bool state) =>
+					Ad.Show(Ad.Type.INCENTIVIZED, (bool state) =>
 					{
 						if(state)
 						{
