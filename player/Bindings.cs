@@ -33,8 +33,9 @@ namespace QuaroRio.Player
 			On(s.game.buttons.services, s.game.OnServices);
 			On(s.game.buttons.policy, s.game.OnPrivacyPolicy);
 			On(game.Find("pause").GetComponent<Button>(), () => s.game.OnPause());
-			On(game.Find("mainMenu/wheel").GetComponent<Button>(), () => c.ChangeState(Controller.State.WHEEL));
-			On(game.Find("mainMenu/capture").GetComponent<Button>(), () => c.ChangeState(Controller.State.CAPTURE));
+			// The menu steps aside first, as for its own store and more buttons.
+			On(game.Find("mainMenu/wheel").GetComponent<Button>(), () => s.menu.Hide(() => c.ChangeState(Controller.State.WHEEL)));
+			On(game.Find("mainMenu/capture").GetComponent<Button>(), () => s.menu.Hide(() => c.ChangeState(Controller.State.CAPTURE)));
 
 			On(s.prepare.buttons.more, s.prepare.ShowSetting);
 			On(s.prepare.buttons.store, s.prepare.OnStore);

@@ -82,7 +82,7 @@ namespace QuaroRio.Player
 
 		/// <summary>
 		/// Every shown node of the screens, popups and counter: its path, its text and, for buttons,
-		/// whether it takes taps; then the state and the counter's values.
+		/// whether it takes taps; then the state, the counter's values and the song playing.
 		/// </summary>
 		public string Screen()
 		{
@@ -107,12 +107,14 @@ namespace QuaroRio.Player
 			}
 			if (last != null) text.AppendLine(same > 1 ? plain + " x" + same : last);
 			var values = Controller.counter.values;
+			var songs = Controller.controllers.songs;
 			text.Append("state ").Append(Controller.state)
 				.Append(" | score ").Append(values.score.current)
 				.Append(" | best ").Append(values.score.best)
 				.Append(" | currency ").Append(values.currency)
 				.Append(" | level ").Append(values.level)
-				.Append(" | progress ").Append(values.levelProgress.progress).Append('/').Append(values.levelProgress.max);
+				.Append(" | progress ").Append(values.levelProgress.progress).Append('/').Append(values.levelProgress.max)
+				.Append(" | song ").Append(songs.source.isPlaying ? songs.GetCurrentLevel().title : "off");
 			return text.ToString();
 		}
 

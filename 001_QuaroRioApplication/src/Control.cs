@@ -36,6 +36,10 @@ namespace QuaroRio.Application
                     pointerDown = true;
                     break;
                 case Controller.State.GAME:
+                    // A run entered from the store shows the main menu, and the menu screen when
+                    // the store was opened from the game screen's settings, until the first press.
+                    controller.screens.game.HideMainMenu();
+                    controller.screens.menu.Hide();
                     pointerDown = true;
                     break;
             }

@@ -171,6 +171,7 @@ namespace QuaroRio.Application
                     break;
                 case State.GAME:
                     environment.OnGame();
+                    controllers.songs.OnGame();
                     // A revive continues the run it interrupted, so it starts no new mission
                     // attempt.
                     if (p != State.REVIVE)

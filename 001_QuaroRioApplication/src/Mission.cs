@@ -110,7 +110,8 @@ namespace QuaroRio.Application
         /// <summary>
         /// Reaching the goal shows the mission banner, pauses the run and opens the reward popup,
         /// whose close ends the run through FINISH: ControllerMissions moves on to the next mission
-        /// there, and the finish resumes the game.
+        /// there, and the finish resumes the game. The game screen is hidden as a lost run hides
+        /// it, so the menu after the finish is built anew.
         /// </summary>
         protected virtual void OnProgress(Goal goal, int value)
         {
@@ -124,6 +125,7 @@ namespace QuaroRio.Application
                 controller.environment.OnMissionComplete();
                 controller.SetPause(true);
                 controller.environment.OnPause(false);
+                controller.screens.game.Hide();
                 controller.popups.currency.mission.Show();
             }
         }

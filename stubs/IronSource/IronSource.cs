@@ -189,7 +189,7 @@ public static class IronSourceEvents
     }
 
     /// <summary>
-    /// A shown interstitial opens, reports the show and closes.
+    /// A shown interstitial reports the show, opens and closes.
     /// </summary>
     internal static void InterstitialShown(IronSourceError error)
     {
@@ -198,8 +198,8 @@ public static class IronSourceEvents
             onInterstitialAdShowFailedEvent?.Invoke(error);
             return;
         }
-        onInterstitialAdOpenedEvent?.Invoke();
         onInterstitialAdShowSucceededEvent?.Invoke();
+        onInterstitialAdOpenedEvent?.Invoke();
         onInterstitialAdClosedEvent?.Invoke();
     }
 

@@ -291,16 +291,16 @@ namespace QuaroRio.Application.Entities
         }
 
         /// <summary>
-        /// The finish plate ends the level: it shatters, the stage counter and the level advance,
-        /// the next level's plates are laid and the passed level is shown.
+        /// The finish plate ends the level: it shatters, the passed level is shown, then the stage
+        /// counter and the level advance and the next level's plates are laid.
         /// </summary>
         protected virtual void OnStage(Plate plate)
         {
             plate.BreakOut();
+            controller.screens.game.OnStageFinish();
             controller.counter.OnStageCounter();
             controller.generator.components.plate.OnStage();
             controller.controllers.store.CheckSkinUnlock();
-            controller.screens.game.OnStageFinish();
         }
     }
 }

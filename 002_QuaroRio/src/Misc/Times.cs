@@ -3,15 +3,18 @@ using System;
 namespace QuaroRio.Misc
 {
 	/// <summary>
-	/// Times are whole seconds since the Unix epoch, read from the system clock. The *Left helpers
+	/// Times are whole seconds since the Unix epoch: the system clock at start-up advanced by the
+	/// engine's real time since then, so the clock runs with the frames. The *Left helpers
 	/// split the time remaining until a moment into hours, minutes and seconds; once the moment has
 	/// passed they turn negative.
 	/// </summary>
 	public class Times
 	{
+		static readonly int start = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
 		public static int Now()
 		{
-			return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			return start + (int)UnityEngine.Time.realtimeSinceStartup;
 		}
 
 		public static int Hours(int hours)
