@@ -70,6 +70,7 @@ namespace QuaroRio.Tests
 			Assert.Equal(score, Values.score.current);
 			session.Down();
 			Assert.True(Until(() => Values.level == 1, 10));
+			Assert.Equal(27, Values.score.current);
 			Shows("LEVEL 1 PASSED");
 			Assert.Equal(0, Values.levelProgress.progress);
 			Assert.Equal(53, Values.levelProgress.max);
@@ -430,6 +431,11 @@ namespace QuaroRio.Tests
 			Assert.Contains("[signin] sign-in asked: not signed in", Out);
 			Wait(6);
 			Hides("popups.process");
+			Tap("menu/buttons.more");
+			Wait(1);
+			Tap("more/buttons.ad");
+			Wait(2);
+			Assert.Equal(2, Out.Split("[billing] purchase 0: cancelled").Length - 1);
 		}
 
 		[Fact]

@@ -263,13 +263,13 @@ namespace QuaroRio.Application.Generators
             
             
             
-            QuaroRio.Application.Entities.Plate plate = (QuaroRio.Application.Entities.Plate) controller.environment.GetCurrentSkin().plateBegin.GetPool(levelType.ids.Random()).Create();
-            // On the last index the plate just taken from the begin pool is replaced with a finish
-            // plate; the first one is not returned here.
+            QuaroRio.Application.Entities.Plate plate;
+            // On the last index only a finish plate is created.
             if (index == numberPlate)
             {
                 plate = (QuaroRio.Application.Entities.Plate) controller.environment.GetCurrentSkin().plateFinish.GetRandomPool(0).Create();
             }
+            else plate = (QuaroRio.Application.Entities.Plate) controller.environment.GetCurrentSkin().plateBegin.GetPool(levelType.ids.Random()).Create();
             // A rotate of 0 means a random turn of 80..119 degrees in a random direction.
             // Random.Range(-5,5) can return 0, and Mathf.Sign(0) is 1.
             if(levelType.rotate == 0)

@@ -209,16 +209,16 @@ namespace QuaroRio.Application.Screens
         }
         protected virtual void UpdateAd()
         {
-            // While ads are disabled the button stays interactive and orange (255,185,0). While
-            // enabled it is greyed to 124/255 and not interactive. Other states leave the button
+            // While ads are enabled the button stays interactive and orange (255,185,0). While
+            // disabled it is greyed to 124/255 and not interactive. Other states leave the button
             // unchanged.
             switch (QuaroRio.Platform.Ad.state)
             {
-                case QuaroRio.Platform.Ad.State.DISABLE :
+                case QuaroRio.Platform.Ad.State.ENABLE :
                     buttons.ad.SetInteractions(true);
                     buttons.ad.SetColor(1.0f, 185.0f / 255.0f, 0.0f, 1.0f);
                     break;
-                case QuaroRio.Platform.Ad.State.ENABLE :
+                case QuaroRio.Platform.Ad.State.DISABLE :
                     buttons.ad.SetInteractions(false);
                     buttons.ad.SetColor(124.0f / 255.0f, 124.0f / 255.0f, 124.0f / 255.0f, 1.0f);
                     break;
