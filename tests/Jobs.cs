@@ -194,7 +194,7 @@ namespace QuaroRio.Tests
 		[Fact]
 		public void StoreTabsUnlockSongsByStageAndVideoAndSelectOne()
 		{
-			Boot(("values.level", 2));
+			Boot(("values.level", 2), ("values.currency", 10));
 			Tap("menu/buttons.store");
 			Wait(2);
 			Assert.Equal(State.STORE, C.state);
@@ -223,6 +223,12 @@ namespace QuaroRio.Tests
 			var store = C.controllers.store;
 			Assert.Equal(1, store.GetCurrentIndex(QuaroRio.Application.Misc.Item.Type.SONG));
 			Assert.Equal(3, store.GetItemsCount(QuaroRio.Application.Misc.Item.Type.SONG, true));
+			Tap("menu/buttons.store");
+			Wait(2);
+			Tap(Row + "4/mItem[0]");
+			Wait(1);
+			Shows("popups.unlock.index/element3/text \"Deep Blue\"");
+			Assert.Equal(5, Values.currency);
 		}
 
 		[Fact]
@@ -340,6 +346,10 @@ namespace QuaroRio.Tests
 			Tap("wheel/buttons.close");
 			Assert.True(Until(() => C.state == State.MENU, 3));
 			Shows("mainMenu/wheel/stateDisable");
+			var wheel = C.GetComponentInChildren<QuaroRio.Application.Misc.Buttons.Wheel>().gameObject;
+			wheel.SetActive(false);
+			wheel.SetActive(true);
+			Hides("mainMenu/wheel/stateEnable");
 		}
 
 		[Fact]
@@ -487,6 +497,9 @@ namespace QuaroRio.Tests
 			blur.radius = 0.3f;
 			Wait(0.1);
 			Assert.Equal(0.3f, Material(blur).GetFloat("radius"), 3);
+			var bloom = Material(camera.GetComponent<QuaroRio.Post.Bloom>());
+			UnityEngine.Object.Destroy(camera.GetComponent<QuaroRio.Post.Bloom>());
+			Assert.False(bloom);
 		}
 
 		static UnityEngine.Material Material(UnityEngine.Component effect)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using QuaroRio.Application;
 using QuaroRio.Application.Misc;
 using QuaroRio.Application.Popups;
@@ -106,14 +107,14 @@ namespace QuaroRio.Tests
 		}
 
 		[Fact]
-		public void RandomPicksSkipTheFirstUnlockedAndTakeALockedCoinItem()
+		public void RandomPicksTakeAnyUnlockedItemOrALockedCoinItem()
 		{
 			Boot();
 			var store = C.controllers.store;
 			Assert.Equal(0, store.GetRandomIndex(Item.Type.SONG, true));
 			store.GetItemByIndex(Item.Type.SONG, 2).state = Item.State.NORMAL;
 			store.GetItemByIndex(Item.Type.SONG, 4).state = Item.State.NORMAL;
-			for (int i = 0; i < 20; i++) Assert.Contains(store.GetRandomIndex(Item.Type.SONG, true), new[] { 2, 4 });
+			Assert.Equal(new[] { 0, 2, 4 }, Enumerable.Range(0, 30).Select(i => store.GetRandomIndex(Item.Type.SONG, true)).Distinct().OrderBy(i => i));
 			Assert.Contains(store.GetRandomIndex(Item.Category.STAGE, false), new[] { 1, 3 });
 			Item song = store.GetItemByIndex(Item.Type.SONG, 3);
 			(song.category, song.price) = (Item.Category.CURRENCY, 120);
@@ -173,12 +174,25 @@ namespace QuaroRio.Tests
 		public void ShownInterstitialTellsTheCallerTrue()
 		{
 			Boot(("Interstitial.FirstAppLaunch", 1));
+			var settings = UnityEngine.Object.FindObjectOfType<QuaroRio.Settings>();
+			settings.ad.incentivized.fetch = Ad.FetchSettings.NONE;
+			C.controllers.songs.source.Play();
 			Ad.counters.interstitial = 2;
 			bool? result = null;
 			Ad.OnFinish(r => result = r);
 			Assert.True(Until(() => result != null, 3));
 			Assert.Contains("[ads] ironsource show interstitial", Out);
 			Assert.True(result);
+			Assert.True(C.controllers.songs.source.isPlaying);
+			settings.ad.incentivized.fetch = Ad.FetchSettings.FETCH_DYNAMIC;
+			Ad.Show(Ad.Type.INCENTIVIZED, r => result = r);
+			Wait(0.5);
+			Assert.True(C.controllers.songs.source.isPlaying);
+			settings.ad.interstitial.fetch = Ad.FetchSettings.NONE;
+			Ad.counters.interstitial = 2;
+			result = null;
+			Ad.OnFinish(r => result = r);
+			Assert.False(result);
 		}
 
 		[Fact]

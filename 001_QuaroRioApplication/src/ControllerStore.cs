@@ -564,9 +564,8 @@ namespace QuaroRio.Application
                 {
                     return indexes[0];
                 }
-                // The range starts at 1, so with more than one entry the first collected entry is
-                // skipped; with none this throws.
-                return indexes[Math.Random(1, indexes.Count - 1)];
+                // With no entry this throws.
+                return indexes[Math.Random(0, indexes.Count - 1)];
             }
             else
             {
@@ -574,7 +573,7 @@ namespace QuaroRio.Application
                 {
                     return unlocks[0];
                 }
-                return unlocks[Math.Random(1, unlocks.Count - 1)];
+                return unlocks[Math.Random(0, unlocks.Count - 1)];
             }
         }
 

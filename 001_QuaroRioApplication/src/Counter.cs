@@ -108,12 +108,11 @@ namespace QuaroRio.Application{
 
 		// Menu
 		public virtual void OnMenu(){
-			// Reset reloads values from storage; it comes first so that the following Save writes
-			// the reloaded values.
-			Reset();
-
+			// A game's values are saved before Reset reloads them from storage.
 			if(controller.state == Controller.State.GAME)
 				Save();
+
+			Reset();
 
 			values.games++;
 			values.beginCurrency = values.currency;
@@ -342,9 +341,12 @@ namespace QuaroRio.Application{
 				values.level = CryptoPlayerPrefs.GetInt(PrefKey.level);
 
 				values.plateIndex = CryptoPlayerPrefs.GetInt(PrefKey.plateIndex);
-				// Only plateIndex is written back at once; the other values reach Storage at the
-				// next Save.
+				// The moved values are written to Storage at once, before the old store is cleared.
 				Storage.SetInt(PrefKey.plateIndex, values.plateIndex);
+				Storage.SetInt(PrefKey.best, values.score.best);
+				Storage.SetInt(PrefKey.currency, values.currency);
+				Storage.SetInt(PrefKey.games, values.games);
+				Storage.SetInt(PrefKey.level, values.level);
 
 				CryptoPlayerPrefs.DeleteAll();
 			}
@@ -467,9 +469,7 @@ namespace QuaroRio.Application{
 		// Storage methods
 		public virtual void Save(){
 			Storage.SetInt(PrefKey.plateIndex, values.plateIndex);
-			// This key is still the unformatted pattern, unlike the per-skin key written in
-			// OnPlateUnlock.
-			Storage.SetInt(PrefKey.plateIndexUnlock, values.plateUnlockIndex);
+			Storage.SetInt(string.Format(PrefKey.plateIndexUnlock, controller.environment.GetSkinIndex()), values.plateUnlockIndex);
 			Storage.SetInt(PrefKey.stageCounter, values.stageCounter);
 
 			Storage.SetInt(PrefKey.best, values.score.best);

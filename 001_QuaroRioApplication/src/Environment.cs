@@ -329,7 +329,7 @@ namespace QuaroRio.Application
             background.SetColor(1, 1, 1, 0.8);
             background.Sequence(
                 background.Delay(0.15),
-                background.Color(0.5, color.r, color.g, color.b, 0.25)
+                background.Color(0.5, color.r, color.g, color.b, color.a)
             );
 
             controller.character.OnLose();

@@ -191,9 +191,10 @@ namespace UnityEngine
 		[field: System.NonSerialized] public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; m_Paused = false; }
 		public void Stop() { isPlaying = m_Paused = false; }
+		/// <summary>A source already paused stays paused.</summary>
 		public void Pause()
 		{
-			m_Paused = isPlaying;
+			m_Paused |= isPlaying;
 			isPlaying = false;
 		}
 		public void UnPause()

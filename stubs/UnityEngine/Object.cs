@@ -40,6 +40,8 @@ namespace UnityEngine
 			else if (obj is Component c) Engine.Destroy(c);
 			else if (!ReferenceEquals(obj, null)) obj.m_Destroyed = true;
 		}
+		/// <summary>Destroy is already immediate here.</summary>
+		public static void DestroyImmediate(Object obj) { Destroy(obj); }
 
 		public static T FindObjectOfType<T>() where T : Object
 		{

@@ -16,7 +16,8 @@ namespace QuaroRio.Application.Entities{
 
 			ParticleSystem[] listParticals = GetComponentsInChildren<ParticleSystem>();
 			
-			// Slot 0 holds the root system's gravity and slot i+1 holds child i's.
+			// Slot 0 holds the root system's gravity and slot i+1 holds that of system i in
+			// GetComponentsInChildren, which lists the root first.
 			particleGravityValue = new ParticleSystem.MinMaxCurve[listParticals.Length + 1];
 			particleGravityValue[0] = particleSystem.main.gravityModifier;
 
@@ -42,9 +43,9 @@ namespace QuaroRio.Application.Entities{
 				for(int i = 1; i < listParticals.Length; i++){				
 					ParticleSystem.MainModule mainModule = listParticals[i].main;
 					mainModule.gravityModifier = new ParticleSystem.MinMaxCurve{
-						constant = particleGravityValue[i].constant * gravityDirection,
-						constantMin =  particleGravityValue[i].constantMin * gravityDirection,
-						constantMax = particleGravityValue[i].constantMax * gravityDirection
+						constant = particleGravityValue[i + 1].constant * gravityDirection,
+						constantMin =  particleGravityValue[i + 1].constantMin * gravityDirection,
+						constantMax = particleGravityValue[i + 1].constantMax * gravityDirection
 					};
 				}
 

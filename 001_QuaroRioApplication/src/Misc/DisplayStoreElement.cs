@@ -159,17 +159,14 @@ public class DisplayStoreElement : Button
 				}
 				else if(item.missions <= controller.controllers.mission.GetCompleteMissions())
 				{
-					// Reaching the stage unlocks the item and returns; only the else branch goes
-					// on to the coin check, which then also returns, so coins are never charged
-					// here.
+					// Reaching the stage unlocks the item; before that the price is charged when
+					// the player has enough coins.
 					if(item.stage < controller.counter.values.level)
 					{
 						controller.popups.unlock.index.Show(item.index, item.type, () => { ChangeState(Item.State.SELECTED); });
 						OnUpdateData();
 					}
-					else return;
-
-					if(controller.counter.values.currency >= item.price)
+					else if(controller.counter.values.currency >= item.price)
 					{
 						controller.counter.OnCurrency(-item.price);
 						controller.popups.unlock.index.Show(item.index, item.type, () => { ChangeState(Item.State.SELECTED); });

@@ -50,9 +50,7 @@ public class DisplayStoreElementState : Entity
 			switch(item.stage > controller.counter.values.level)
 			{
 				case true: text.SetData(item.stage - controller.counter.values.level); break;
-				// With the stage reached this shows how many levels past it the player is, never a
-				// negative number.
-				default: text.SetData(controller.counter.values.level - item.stage); break;
+				default: text.SetData(item.price); break;
 			}
 			break;
 		}

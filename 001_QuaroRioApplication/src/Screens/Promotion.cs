@@ -39,8 +39,12 @@ namespace QuaroRio.Application.Screens
         {
             base.OnShow();
             // Nothing changes unless 24 hours have passed since the stored time, so reopening on
-            // the same day keeps the same index.
-            if (Times.HoursElapsedSince("promotion.time", 24))
+            // the same day reads back the same index.
+            if (!Times.HoursElapsedSince("promotion.time", 24))
+            {
+                index = Storage.GetInt("promotion.index");
+            }
+            else
             {
                 // A gap of 48 hours or more breaks the streak and restarts at day 1.
                 if (Times.HoursElapsedSince("promotion.time", 48))

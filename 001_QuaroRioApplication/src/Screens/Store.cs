@@ -64,10 +64,9 @@ namespace QuaroRio.Application.Screens
         public override bool CustomShow()
         {
             Create();
-            // A stored 0 counts as unset, so the ball tab can never be restored and the store
-            // opens on songs (2) instead.
+            // With no tab stored yet the store opens on songs (2).
             tabIndex = Storage.GetInt("tab.index");
-            if (tabIndex == 0)
+            if (!Storage.HasKey("tab.index"))
             {
                 tabIndex = 2;
             }
@@ -218,13 +217,12 @@ namespace QuaroRio.Application.Screens
                 foreach (Item[] row in types)
                 {
                     RowItem rowItem = null;
-                    // The separator row is never added to the list here, so categories are not
-                    // visibly split unless a row reference is reused.
                     if (catagory > 1)
                     {
                         rowItem = new RowItem();
                         rowItem.type = RowItemType.SEPARATOR;
                         rowItem.catagory = (Item.Category)catagory;
+                        dataItem[j].items.Add(rowItem);
                     }
                     int i = 0;
                     if (row != null)

@@ -305,9 +305,10 @@ namespace QuaroRio.Platform
                         // is handled by the fetch mode below.
                         if (Ad.AreInterstitialConditionsMet() == true)
                         {
-                            switch (QuaroRio.Settings.GetIncentivizedFetch())
+                            switch (QuaroRio.Settings.GetInterstitialFetch())
                             {
                                 case FetchSettings.NONE:
+                                    if (action != null) action(false);
                                     break;
                                 case FetchSettings.FETCH_STATIC:
                                     // Static fetch never waits. It shows an ad only if one is
@@ -707,7 +708,7 @@ namespace QuaroRio.Platform
                             Tweener_Delay.Delay(QuaroRio.Settings.GetController(), 0.1f),
                             Tweener_Misc.Finish(QuaroRio.Settings.GetController(), () =>
                             {
-                                Ad.OnResume();
+                                Ad.OnResume(true);
 
                                 // If the reward handler already ran, the callback slots are empty
                                 // and this reports nothing. Otherwise, closing without a reward is
@@ -847,7 +848,7 @@ namespace QuaroRio.Platform
                     };
                     IronSourceEvents.onInterstitialAdClosedEvent += () =>
                     {
-                        Ad.OnResume();
+                        Ad.OnResume(true);
 
                         Ad.OnInterstitialError();
                     };
@@ -861,7 +862,7 @@ namespace QuaroRio.Platform
                     };
                     IronSourceEvents.onRewardedVideoAdClosedEvent += () =>
                     {
-                        Ad.OnResume();
+                        Ad.OnResume(true);
                     };
                     IronSourceEvents.onRewardedVideoAdClickedEvent += (IronSourcePlacement e) =>
                     {

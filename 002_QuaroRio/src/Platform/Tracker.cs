@@ -305,7 +305,7 @@ namespace QuaroRio.Platform
 
                         { UserKey.session_duration.ToString(), Time.unscaledTime+"" },
 
-                        { UserKey.song_buy.ToString(), TrackCounter.GetCounter(CountType.song_buy)+1+"" },
+                        { UserKey.song_buy.ToString(), TrackCounter.GetCounter(CountType.song_buy)+"" },
                         { UserKey.lvl.ToString(), TrackCounter.GetCounter(CountType.lvl)+"" },
                         { UserKey.iapltv.ToString(), TrackCounter.GetCounter(CountType.iapltv)+"" },
                         { UserKey.appsflyer_id.ToString(), AppsFlyer.getAppsFlyerId() }

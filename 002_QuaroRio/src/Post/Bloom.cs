@@ -29,6 +29,12 @@ namespace QuaroRio.Post
 
             material = new Material(Shader.Find("QuaroRio/PostProcessing/Bloom"));
         }
+        protected void OnDestroy()
+        {
+            DestroyImmediate(renderTexture1);
+            DestroyImmediate(renderTexture2);
+            DestroyImmediate(material);
+        }
         protected void OnRenderImage(RenderTexture source, RenderTexture destination)
         {
             // Zero intensity copies the source through unchanged and skips every pass.

@@ -15,6 +15,10 @@ namespace QuaroRio.Post
         {
             material = new Material(Shader.Find("QuaroRio/PostProcessing/Blur"));
         }
+        protected void OnDestroy()
+        {
+            DestroyImmediate(material);
+        }
         protected void OnRenderImage(RenderTexture source, RenderTexture destination)
         {
             // Zero radius copies the source through unchanged without using the material.

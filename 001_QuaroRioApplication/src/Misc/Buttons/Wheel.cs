@@ -54,11 +54,11 @@ namespace QuaroRio.Application.Misc.Buttons
         }
         #endregion
         #region [On State]
-        protected virtual void OnEnable()
+        protected virtual void OnEnabled()
         {
             stateEnable.Create();
         }
-        protected virtual void OnDisable()
+        protected virtual void OnDisabled()
         {
             stateDisable.Create();
         }
@@ -81,10 +81,10 @@ namespace QuaroRio.Application.Misc.Buttons
                 switch (this.state)
                 {
                     case State.ENABLE:
-                        OnEnable();
+                        OnEnabled();
                         break;
                     case State.DISABLE:
-                        OnDisable();
+                        OnDisabled();
                         break;
                 }
             }
