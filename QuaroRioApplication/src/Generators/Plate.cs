@@ -12,9 +12,7 @@ namespace QuaroRio.Application.Generators
     using Math = QuaroRio.Core.Math;
     
     using QuaroRio.Audio;
-	using QuaroRio.Collections;
 	using QuaroRio.Application.Entities;
-    using QuaroRio.Application.Controllers;
     using QuaroRio.Application.Generators;
     
     using Storage = QuaroRio.Core.Storage.Local;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using UI = QuaroRio.Unity.UI;
+using UI = UnityEngine.UI;
 
 using Button = QuaroRio.Entities.Button;
 using Text = QuaroRio.Entities.Text;

@@ -11,7 +11,7 @@ namespace QuaroRio.Application.Misc
     using Entity = QuaroRio.Application.Entities.Entity;
     using Text = QuaroRio.Entities.Text;
 
-    using UI = QuaroRio.Unity.UI;
+    using UI = UnityEngine.UI;
 
     /// <summary>
     /// Holds the icon and text references for the currency display. It adds nothing to the base

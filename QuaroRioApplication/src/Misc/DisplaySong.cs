@@ -3,7 +3,6 @@ namespace QuaroRio.Application.Misc
     using DG.Tweening;
     using QuaroRio.Entities;
     using UnityEngine;
-    using Application.Data;
     using Application.Entities;
 
     /// <summary>

@@ -1,9 +1,7 @@
 using DG.Tweening;
-using QuaroRio.Application.Globals;
 using QuaroRio.Audio;
 using QuaroRio.Entities;
 using QuaroRio.Platform;
-using QuaroRio.Registers;
 using System;
 using UnityEngine;
 

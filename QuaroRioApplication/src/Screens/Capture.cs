@@ -12,9 +12,6 @@ namespace QuaroRio.Application.Screens
 
 	using QuaroRio.Application.Misc;
 
-	using Base;
-	using Parallax;
-	using QuaroRio.Platform.Login;
 	
 	/// <summary>
 	/// Share-for-reward screen. A successful share grants coins and moves straight to FINISH;

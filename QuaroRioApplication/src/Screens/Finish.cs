@@ -12,11 +12,8 @@ namespace QuaroRio.Application.Screens
 
 	using QuaroRio.Application.Misc;
 
-	using Base;
-	using Parallax;
 
 	using QuaroRio.Platform.Firebase;
-	using QuaroRio.Platform.Host;
 
 	/// <summary>
 	/// Post-stage screen showing score and level progress. It closes itself once decoration2's 4 s

@@ -12,12 +12,9 @@ namespace QuaroRio.Application.Screens
 
 	using QuaroRio.Application.Misc;
 
-	using Base;
-	using Parallax;
 
 	using QuaroRio.Platform;
 	using QuaroRio.Platform.Firebase;
-	using QuaroRio.Platform.Host;
 
 	/// <summary>
 	/// Main screen. CustomShow builds the full menu only when counter.nextLevel is false; otherwise

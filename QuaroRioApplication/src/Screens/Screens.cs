@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using DG.Tweening;
-using QuaroRio.Application.Utils;
 
 namespace QuaroRio.Application.Screens
 {

@@ -13,7 +13,7 @@ namespace QuaroRio.Application.Misc.Buttons
     using Times = QuaroRio.Misc.Times;
     using Text = QuaroRio.Entities.Text;
 
-    using UI = QuaroRio.Unity.UI;
+    using UI = UnityEngine.UI;
 
     using Sound = QuaroRio.Audio.Sound;
     using Ad = QuaroRio.Platform.Ad;
