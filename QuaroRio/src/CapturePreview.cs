@@ -59,7 +59,7 @@ namespace QuaroRio
 			if(capture.GetCount() > 0)
 			{
 				// Shows the frame at index, then steps back one for the next Update.
-				this.GetComponent<RawImage>().texture = (Texture)capture.GetTexture(index--);
+				this.GetComponent<RawImage>().texture = capture.GetTexture(index--);
 			}
 		}
 		#endregion

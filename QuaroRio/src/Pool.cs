@@ -58,7 +58,7 @@ namespace QuaroRio
         *  \return void
         */
 		public void CreateElement(){
-			GameObject element = (GameObject)Instantiate(reference);
+			GameObject element = Instantiate(reference);
 			Node node = element.GetComponent<Node>();
 			elements.Add(node);
 			// The new node's pool index is its list position, which equals capacity before the
