@@ -104,7 +104,7 @@ namespace QuaroRio.Platform
             /// not be null. The "time" key is added only when time is non-empty, and the default ""
             /// leaves it out.
             /// </summary>
-            public static void Send2(SongFireEvent evt, string songId, string songname, string unlock_type, string time=""){
+            public static void Send(SongFireEvent evt, string songId, string songname, string unlock_type, string time=""){
                 Dictionary<string, string> parameters = new Dictionary<string, string>{
                     { "level", songId },
                     { "name", songname.ToLower()},
