@@ -189,14 +189,14 @@ namespace QuaroRio.Platform
 
             /// <summary>
             /// Copies the caller's dictionary so that adding "progress" below does not change it.
-            /// parameters2 must not be null, and must not already hold "progress", or the Add below
+            /// callerParameters must not be null, and must not already hold "progress", or the Add below
             /// throws ArgumentException.
             /// </summary>
-            public static void Send(AdsEvent adsEvent, Dictionary<string, string> parameters2) 
+            public static void Send(AdsEvent adsEvent, Dictionary<string, string> callerParameters) 
             {
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
                
-                foreach (KeyValuePair<string, string> entry in parameters2){
+                foreach (KeyValuePair<string, string> entry in callerParameters){
                      if (parameters.ContainsKey(entry.Key)) {
                          if(!QuaroRio.Settings.IsApplicationLogsDisabled())
                              Debug.Log("event_key:" + entry.Key);
