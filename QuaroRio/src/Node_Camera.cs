@@ -4,7 +4,7 @@ namespace QuaroRio
 {
 	public static class Node_Camera
 	{
-		public static void SetField(this Node node, double value)
+		public static void SetFieldOfView(this Node node, double value)
 		{
 			node.GetComponents().camera.fieldOfView = (float)value;
 		}
