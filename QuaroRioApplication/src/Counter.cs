@@ -120,7 +120,7 @@ namespace QuaroRio.Application{
 
 			skin.Hide();
 
-			((Tweener) currency).Sequence(new Tween[] {
+			currency.Sequence(new Tween[] {
 				Tweener_Scale.Scale(currency, 0.2, 1)
 			});
 		}
@@ -255,7 +255,7 @@ namespace QuaroRio.Application{
 		public virtual void OnCurrency(int value = 1){
 			values.currency += value;
 
-			((Tweener) currency).Sequence(new Tween[] {
+			currency.Sequence(new Tween[] {
 				Tweener_Scale.Scale(currency, 0.1, 1.1).SetEase(Ease.OutSine),
 				Tweener_Scale.Scale(currency, 0.1, 1).SetEase(Ease.InSine),
 			});
