@@ -172,9 +172,7 @@ namespace QuaroRio.Application{
 		public virtual float GetLevelProgress(){
 			// Divides by max, so before ResetLevelProgress has set a max the result is NaN or
 			// infinity. Example: progress 3, max 12 gives 0.25.
-			float amount = 1f * controller.counter.values.levelProgress.progress / controller.counter.values.levelProgress.max;
-
-			return amount;
+			return 1f * controller.counter.values.levelProgress.progress / controller.counter.values.levelProgress.max;
 		}
 
 		// Game
