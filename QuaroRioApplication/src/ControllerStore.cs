@@ -179,9 +179,8 @@ namespace QuaroRio.Application
 
             currencies = new List<Item>();
             //Skins
-            var item = new Item();
             // Only one skin exists, fixed at index 2002, selected and with stage 0.
-            item = new Item
+            var item = new Item
             {
                 index = 2002,
                 type = Item.Type.SKIN,
