@@ -245,7 +245,6 @@ namespace QuaroRio.Application.Generators
         /// </summary>
         private QuaroRio.Application.Entities.Plate CreatePlate()
         {
-            var ind = index;
             var levelType = currentLevelSegment.segmentItems[segmentIndex];
             segmentIndexCount++;
             // segmentIndexCount runs 1..count. When it exceeds count it resets to 1, not 0,
@@ -300,9 +299,7 @@ namespace QuaroRio.Application.Generators
                 data.position = position;
                 data.index = index;
 
-                QuaroRio.Application.Entities.Plate plate = null;
-
-                plate = CreatePlate();
+                QuaroRio.Application.Entities.Plate plate = CreatePlate();
                 
                 plate.position = data;
                 plate.SetPosition(data.position);
