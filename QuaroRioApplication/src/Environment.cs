@@ -434,14 +434,14 @@ namespace QuaroRio.Application
 
         public virtual Scheme GetScheme()
         {
-            int iP = controller.counter.values.plateIndex;
-            int iS = GetSkinIndex();
-            var skin = controller.elements.skinPool[iS];
-            var skinScheme = skinSchemes[iS];
+            int plateIndex = controller.counter.values.plateIndex;
+            int skinIndex = GetSkinIndex();
+            var skin = controller.elements.skinPool[skinIndex];
+            var skinScheme = skinSchemes[skinIndex];
             // Colour schemes cycle with the plate index: with 4 schemes, plate 9 uses scheme 1.
-            iP %= skinScheme.schemeColors.Length;
+            plateIndex %= skinScheme.schemeColors.Length;
 
-            return skinScheme.schemeColors[iP];
+            return skinScheme.schemeColors[plateIndex];
         }
 
         public virtual Color GetColor()
