@@ -274,14 +274,14 @@ namespace QuaroRio.Application{
 		public virtual void OnTimeFinish(){
 			string filename = controller.controllers.songs.GetCurrentLevel().filename;
 			int id = controller.controllers.songs.GetCurrentLevel().id;
-			string purchasePrice = controller.controllers.songs.GetCurrentLevel().unlockType;
+			string unlockType = controller.controllers.songs.GetCurrentLevel().unlockType;
 
 			// Times.Now() is read twice, so playTime can differ slightly from the reported time.
 			int time = Times.Now() - values.time;
-			int followCount = values.score.current - score_start;
+			int scoreCount = values.score.current - score_start;
 			int coinsCount = values.currency - currency_start; 
 
-			Tracker.SongEvents.SongResult(id.ToString(), filename, purchasePrice, time.ToString(), followCount.ToString(), 
+			Tracker.SongEvents.SongResult(id.ToString(), filename, unlockType, time.ToString(), scoreCount.ToString(), 
 				coinsCount.ToString());
 
 			values.playTime = Times.Now() - values.time;
@@ -290,18 +290,18 @@ namespace QuaroRio.Application{
 		public virtual void OnTimeFail(){
 			string filename = controller.controllers.songs.GetCurrentLevel().filename;
 			int id = controller.controllers.songs.GetCurrentLevel().id;
-			string purchasePrice = controller.controllers.songs.GetCurrentLevel().unlockType;
+			string unlockType = controller.controllers.songs.GetCurrentLevel().unlockType;
 
 
-			int followCount = values.score.current - score_start;
+			int scoreCount = values.score.current - score_start;
 			int time = Times.Now() - values.time;
 			Plate currentPlate = controller.character.GetPlate();
 			string gimmikId = string.Empty;
 
 			if(currentPlate != null) gimmikId = currentPlate.name;
 
-			Tracker.SongEvents.SongFail(id.ToString(), filename, purchasePrice, time.ToString(), "Fail", gimmikId, 
-				followCount.ToString());
+			Tracker.SongEvents.SongFail(id.ToString(), filename, unlockType, time.ToString(), "Fail", gimmikId, 
+				scoreCount.ToString());
 		}
 
 		// Computer methods
