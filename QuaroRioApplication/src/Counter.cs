@@ -431,7 +431,7 @@ namespace QuaroRio.Application{
 		/// <summary>
 		/// Reused buffer so no list is allocated on each pick.
 		/// </summary>
-		List<int> tmpL = new List<int>();
+		List<int> otherPlates = new List<int>();
 
 		/// <summary>
 		/// Picks an unlocked plate other than the current one; returns the current plate when no
@@ -440,20 +440,20 @@ namespace QuaroRio.Application{
 		public virtual int GetRandomPlateUnlock(){
 			int result = values.plateIndex;
 
-			tmpL.Clear();
+			otherPlates.Clear();
 
 			List<int> indexes = GetUnlockPlateList(controller.environment.GetSkinIndex());
 			if(indexes.Count > 0){
 				foreach(int i in indexes){
 					if(i != values.plateIndex){
-						tmpL.Add(i);
+						otherPlates.Add(i);
 					}
 				}
 					
-				if(tmpL.Count > 0){
-					List_Shuffle.Shuffle(tmpL);
+				if(otherPlates.Count > 0){
+					List_Shuffle.Shuffle(otherPlates);
 
-					result = tmpL.Random();
+					result = otherPlates.Random();
 				}
 			}
 
