@@ -376,7 +376,7 @@ namespace QuaroRio.Application{
 			Storage.SetInt(PrefKey.plateIndex, values.plateIndex);
 		}
 
-		public void UpdateStateCounter(){
+		public void UpdateStageCounter(){
 			// Unlike OnStageCounter this does not increment; it only applies a pending rollover
 			// and saves.
 			if(values.stageCounter >= StageCountMax){

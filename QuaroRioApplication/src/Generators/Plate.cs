@@ -225,7 +225,7 @@ namespace QuaroRio.Application.Generators
             controller.character.finalDrag = QuaroRio.Platform.Firebase.Parameters.GetFloat("final_darg", 0);
 
             controller.counter.StageCountMax = QuaroRio.Platform.Firebase.Parameters.GetInt("stage_count_max", 3);
-            controller.counter.UpdateStateCounter();
+            controller.counter.UpdateStageCounter();
             
             // ResetLevel must run before ResetLevelProgress so that numberPlate holds the new
             // level's count.
