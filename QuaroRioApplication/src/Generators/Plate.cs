@@ -61,7 +61,7 @@ namespace QuaroRio.Application.Generators
         
         private bool firstPlatform = true;
         public PlatePosition currentPosition;
-        private PlatePosition lastPostion;
+        private PlatePosition lastPosition;
         private float constructAngle;
         private int num = 0;
         public int stage;
@@ -99,12 +99,12 @@ namespace QuaroRio.Application.Generators
             // 5.5 * 2 = 11.
             position.speed =  position.distance * GetCurrentLevel().bpm / 60f;
 
-            lastPostion = position;
+            lastPosition = position;
 
 			return (position);   
         }
 
-        public void SwichEndlessMode()
+        public void SwitchEndlessMode()
         {
             gameMode = GameMode.ENDLESS;
         }
