@@ -14,15 +14,15 @@ namespace QuaroRio.Application.Entities{
 			base.OnStart();
 			particleSystem = GetComponent<ParticleSystem>();
 
-			ParticleSystem[] listParticals = GetComponentsInChildren<ParticleSystem>();
+			ParticleSystem[] particleSystems = GetComponentsInChildren<ParticleSystem>();
 			
 			// Slot 0 holds the root system's gravity and slot i+1 holds that of system i in
 			// GetComponentsInChildren, which lists the root first.
-			particleGravityValue = new ParticleSystem.MinMaxCurve[listParticals.Length + 1];
+			particleGravityValue = new ParticleSystem.MinMaxCurve[particleSystems.Length + 1];
 			particleGravityValue[0] = particleSystem.main.gravityModifier;
 
-			for(int i = 0; i < listParticals.Length; i++){
-				particleGravityValue[i + 1] = listParticals[i].main.gravityModifier;
+			for(int i = 0; i < particleSystems.Length; i++){
+				particleGravityValue[i + 1] = particleSystems[i].main.gravityModifier;
 			}
 		}
 
@@ -36,12 +36,12 @@ namespace QuaroRio.Application.Entities{
 				// gravity (-9.8) gives 1, inverted gives -1.
 				float gravityDirection = -9.8f / Physics.gravity.y;
 		
-				ParticleSystem[] listParticals = GetComponentsInChildren<ParticleSystem>();
+				ParticleSystem[] particleSystems = GetComponentsInChildren<ParticleSystem>();
 
 				// Starts at 1 because GetComponentsInChildren also returns the root system at
 				// index 0.
-				for(int i = 1; i < listParticals.Length; i++){				
-					ParticleSystem.MainModule mainModule = listParticals[i].main;
+				for(int i = 1; i < particleSystems.Length; i++){				
+					ParticleSystem.MainModule mainModule = particleSystems[i].main;
 					mainModule.gravityModifier = new ParticleSystem.MinMaxCurve{
 						constant = particleGravityValue[i + 1].constant * gravityDirection,
 						constantMin =  particleGravityValue[i + 1].constantMin * gravityDirection,
