@@ -198,9 +198,9 @@ namespace QuaroRio.Application
                 completed = true;
                 for (int i = 0; i < transform.childCount; i++)
                 {
-                    Generators.Components obj = transform.GetChild(i).GetComponent<Generators.Components>();
-                    obj.Create();
-                    if (obj.State())
+                    Generators.Components component = transform.GetChild(i).GetComponent<Generators.Components>();
+                    component.Create();
+                    if (component.State())
                     {
                         completed = false;
                     }
