@@ -167,9 +167,9 @@ namespace QuaroRio.Application.Screens
             for (int i = 0; i < dataItem[tabId].items.Count; i++)
             {
                 RowItem rowItem = dataItem[tabId].items[i];
-                foreach (Item itmz in rowItem.items)
+                foreach (Item item in rowItem.items)
                 {
-                    if (itmz.index == indexArray[tabId])
+                    if (item.index == indexArray[tabId])
                     {
                         return i;
                     }
@@ -188,11 +188,11 @@ namespace QuaroRio.Application.Screens
             for (int i = 0; i < dataItem[tabId].items.Count; i++)
             {
                 RowItem rowItem = dataItem[tabId].items[i];
-                foreach (Item itmz in rowItem.items)
+                foreach (Item item in rowItem.items)
                 {
-                    if (itmz.index == indexArray[tabId])
+                    if (item.index == indexArray[tabId])
                     {
-                        return itmz;
+                        return item;
                     }
                 }
             }
@@ -227,7 +227,7 @@ namespace QuaroRio.Application.Screens
                     int i = 0;
                     if (row != null)
                     {
-                        foreach (Item itmz in row)
+                        foreach (Item item in row)
                         {
                             // For balls and skins a new row starts every fourth item: items 0-3 go
                             // in row 1, item 4 starts row 2.
@@ -238,13 +238,13 @@ namespace QuaroRio.Application.Screens
                                     rowItem = new RowItem();
                                     dataItem[j].items.Add(rowItem);
                                 }
-                                rowItem.items.Add(itmz);
+                                rowItem.items.Add(item);
                                 i++;
                             }
                             else
                             {
                                 rowItem = new RowItem();
-                                rowItem.items.Add(itmz);
+                                rowItem.items.Add(item);
                                 dataItem[j].items.Add(rowItem);
                             }
                         }
