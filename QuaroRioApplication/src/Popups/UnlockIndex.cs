@@ -136,18 +136,18 @@ namespace QuaroRio.Application.Popups
                     // The 2002 offset is subtracted from the skin index and the result clamped
                     // into the skinPool bounds, so an index outside the pool still picks the first
                     // or last scheme instead of throwing.
-                    int maxIndex = Math.Range(0, index - 2002, controller.elements.skinPool.Length - 1);
+                    int skinPoolIndex = Math.Range(0, index - 2002, controller.elements.skinPool.Length - 1);
                     // The stored plate index wraps by the plate count of the chosen scheme, e.g.
                     // plateIndex 7 with 3 plates gives sub index 1; a scheme with zero plates
                     // would divide by zero here.
-                    int maxSubIndex = controller.counter.values.plateIndex % controller.elements.skinPool[maxIndex].plates;
+                    int plateIndex = controller.counter.values.plateIndex % controller.elements.skinPool[skinPoolIndex].plates;
                     // The texture path keeps the unclamped index while the mesh uses the clamped
-                    // maxIndex, so both must refer to the same skin for the mesh and texture to
+                    // skinPoolIndex, so both must refer to the same skin for the mesh and texture to
                     // match.
-                    string bundle = "Platform/" + index + "/" + maxSubIndex;
+                    string bundle = "Platform/" + index + "/" + plateIndex;
                     //Mesh and texture
                     element2.Create(true);
-                    element2.GetComponent<MeshFilter>().mesh = controller.environment.GetSkinScheme(maxIndex).meshFilter.sharedMesh;
+                    element2.GetComponent<MeshFilter>().mesh = controller.environment.GetSkinScheme(skinPoolIndex).meshFilter.sharedMesh;
                     element2.SetTexture(bundle);
 
                     element2.SetScale(0);
