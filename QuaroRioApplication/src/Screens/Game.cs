@@ -177,7 +177,7 @@ namespace QuaroRio.Application.Screens
 				skinElement.Create();
 				skinElement.SetScale(0);
 				skinElement.OnUpdateData(true);		
-				ShowLevelProcess();		
+				ShowLevelProgress();		
 			}
 			else
 			{
@@ -192,12 +192,12 @@ namespace QuaroRio.Application.Screens
 			return true;
 		}
 
-		public void ShowLevelProcess()
+		public void ShowLevelProgress()
 		{
 			controller.counter.displayLevelProgress.Show();
 		}
 
-		public void HideLevelProcesss()
+		public void HideLevelProgress()
 		{
 			controller.counter.displayLevelProgress.Hide();
 		}
