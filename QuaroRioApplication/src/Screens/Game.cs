@@ -319,10 +319,10 @@ namespace QuaroRio.Application.Screens
 
 		}
 
-		public virtual void OnPause(bool action = true)
+		public virtual void OnPause(bool pauseController = true)
 		{
 			// Pass false to fade the score and pause the character without pausing the controller.
-			if(action) controller.Pause();
+			if(pauseController) controller.Pause();
 
 			texts.score.Sequence(
 
