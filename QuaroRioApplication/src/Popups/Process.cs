@@ -171,7 +171,7 @@ namespace QuaroRio.Application.Popups
                     {
                         Show(() =>
                         {
-                            QuaroRio.Platform.Services.ShowLeaderboards((bool welcome) =>
+                            QuaroRio.Platform.Services.ShowLeaderboards((bool shown) =>
                             {
                                 Hide(() => { });
                             });
