@@ -211,8 +211,7 @@ namespace QuaroRio.Application.Screens
             for (int j = 0; j < 3; j++)
             {
                 dataItem[j] = new DataItem();
-                Item[][][] table = controller.controllers.store.GetTypes();
-                Item[][] types = table[j];
+                Item[][] types = controller.controllers.store.GetTypes()[j];
                 int catagory = 1;
                 foreach (Item[] row in types)
                 {
