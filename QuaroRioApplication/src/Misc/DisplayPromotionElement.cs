@@ -38,7 +38,7 @@ namespace QuaroRio.Application.Misc
         /// Holds the state before the last change, so OnComplete can tell whether this tile was the
         /// current one.
         /// </summary>
-        protected State p;
+        protected State previousState;
         protected State state;
         
         #endregion
@@ -284,7 +284,7 @@ namespace QuaroRio.Application.Misc
 
             // Tells the screen only when moving out of CURRENT, not when a tile is first created
             // as already done.
-            switch (p)
+            switch (previousState)
             {
                 case State.CURRENT:
                     controller.screens.promotion.OnComplete();
@@ -326,7 +326,7 @@ namespace QuaroRio.Application.Misc
             OnStateChanged();
 
             // The old state is saved before it is overwritten so OnComplete can read it.
-            p = this.state;
+            previousState = this.state;
             this.state = state;
 
             switch (this.state)
