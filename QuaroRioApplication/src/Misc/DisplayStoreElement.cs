@@ -510,15 +510,15 @@ public class DisplayStoreElement : Button
 					// Skin items are numbered from 2002; 2005 maps to skin pool slot 3.
 					var skinIndex = item.index - 2002;
 
-					var file = controller.environment.GetSkinScheme(skinIndex);
-					var component = elements.plate.GetComponent<MeshFilter>();
-					var pIndex = controller.counter.values.plateIndex;
+					var scheme = controller.environment.GetSkinScheme(skinIndex);
+					var meshFilter = elements.plate.GetComponent<MeshFilter>();
+					var plateIndex = controller.counter.values.plateIndex;
 					var plates = controller.elements.skinPool[skinIndex].plates;
 					// The plate texture wraps the current plate index by the skin's plate count,
 					// e.g. index 7 with 3 plates uses texture 1.
-					var path = "Platform/" + item.index + "/" + pIndex % plates;
+					var path = "Platform/" + item.index + "/" + plateIndex % plates;
 
-					component.mesh = file.meshFilter.sharedMesh;
+					meshFilter.mesh = scheme.meshFilter.sharedMesh;
 					elements.plate.SetTexture(path);
 					elements.plate.SetRotation(-45d, -10d, 0d);
 					break;
@@ -554,13 +554,13 @@ public class DisplayStoreElement : Button
 
 					var skinIndex = item.index - 2002;
 
-					var file = controller.environment.GetSkinScheme(skinIndex);
-					var component = elements.plate.GetComponent<MeshFilter>();
-					var pIndex = controller.counter.values.plateIndex;
+					var scheme = controller.environment.GetSkinScheme(skinIndex);
+					var meshFilter = elements.plate.GetComponent<MeshFilter>();
+					var plateIndex = controller.counter.values.plateIndex;
 					var plates = controller.elements.skinPool[skinIndex].plates;
-					var path = "Platform/" + item.index + "/" + pIndex % plates;
+					var path = "Platform/" + item.index + "/" + plateIndex % plates;
 					
-					component.mesh = file.meshFilter.sharedMesh;
+					meshFilter.mesh = scheme.meshFilter.sharedMesh;
 					elements.plate.SetTexture(path);
 					elements.plate.SetRotation(-45d, -60d, 0d);
 					// A selected skin swings between -60 and 60 degrees every 3 seconds,
