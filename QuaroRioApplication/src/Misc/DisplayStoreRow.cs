@@ -20,30 +20,30 @@ public class DisplayStoreRow : Node
 		if(mItem.Count > 1)
 		{
 			var width = Settings.GetDesignResolutionWidth();
-			var ratio = width / 4;
-			var p = 0;
+			var columnWidth = width / 4;
+			var column = 0;
 
-			foreach(DisplayStoreElement i in mItem)
+			foreach(DisplayStoreElement element in mItem)
 			{
-				i.SetPositionX(ratio * p + ratio / 2);
-				p++;
+				element.SetPositionX(columnWidth * column + columnWidth / 2);
+				column++;
 			}
 		}
 	}
 
 	public void Clear()
 	{
-		foreach(DisplayStoreElement i in mItem)
+		foreach(DisplayStoreElement element in mItem)
 		{
-			i.Destroy(true);
+			element.Destroy(true);
 		}
 	}
 
 	public void OnUpdateData()
 	{
-		foreach(DisplayStoreElement i in mItem)
+		foreach(DisplayStoreElement element in mItem)
 		{
-			i.OnUpdateData();
+			element.OnUpdateData();
 		}
 	}
 }
