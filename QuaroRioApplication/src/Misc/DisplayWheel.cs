@@ -43,9 +43,9 @@ public class DisplayWheel : Entity
 		decoration1.SetRotation(0d);
 		background.SetRotation(0d);
 
-		foreach(DisplayWheelElement i in elements)
+		foreach(DisplayWheelElement element in elements)
 		{
-			i.Create();
+			element.Create();
 		}
 	}
 	
@@ -53,9 +53,9 @@ public class DisplayWheel : Entity
 	{
 		base.OnDestroy();
 
-		foreach(DisplayWheelElement i in elements)
+		foreach(DisplayWheelElement element in elements)
 		{
-			i.Destroy();
+			element.Destroy();
 		}
 	}
 
