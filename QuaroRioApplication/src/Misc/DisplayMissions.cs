@@ -37,8 +37,6 @@ namespace QuaroRio.Application.Misc
             progress.Create();
             
             texts.description.SetText(controller.controllers.mission.GetCurrentMissionDescription());
-            // The second argument is passed alongside the mission index; its meaning is not shown
-            // here.
             texts.title.SetData(controller.controllers.mission.GetCurrentMissionIndex(), 100);
 
             switch (controller.state)
