@@ -16,10 +16,6 @@ public class DisplaySongElement : Entity
 	public Text levelTile;
 	public Node icon;
 
-	public DisplaySongElement()
-	{
-	}
-
 	public void Create(Item item)
 	{
 		Create();
