@@ -16,6 +16,10 @@ public class DisplaySongElement : Entity
 	public Text levelTile;
 	public Node icon;
 
+	public DisplaySongElement()
+	{
+	}
+
 	public void Create(Item item)
 	{
 		Create();
