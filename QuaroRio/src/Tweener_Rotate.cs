@@ -9,12 +9,11 @@ namespace QuaroRio
 	public static class Tweener_Rotate
 	{
 		/// <summary>
-		/// Turns to the Euler angles (delay, finalRotation, rotationBias) = (x, y, z), each the
-		/// short way round.
+		/// Turns to the Euler angles (x, y, z), each the short way round.
 		/// </summary>
-		public static Tween Rotate(this Node node, double duration, double delay, double finalRotation, double rotationBias)
+		public static Tween Rotate(this Node node, double duration, double x, double y, double z)
 		{
-			return Rotate(node, duration, start => start + new Vector3(Turn(start.x, delay), Turn(start.y, finalRotation), Turn(start.z, rotationBias)));
+			return Rotate(node, duration, start => start + new Vector3(Turn(start.x, x), Turn(start.y, y), Turn(start.z, z)));
 		}
 		public static Tween RotateBy(this Node node, double duration, double z)
 		{

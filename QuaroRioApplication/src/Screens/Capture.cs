@@ -117,7 +117,7 @@ namespace QuaroRio.Application.Screens
 				),
 				element.Sequence(
 
-					element.Rotate(duration : 0.6, delay : 0.0, finalRotation : 0.0, rotationBias : 4.0).SetEase(Ease.OutElastic, 0f, 0.6f)
+					element.Rotate(duration : 0.6, x : 0.0, y : 0.0, z : 4.0).SetEase(Ease.OutElastic, 0f, 0.6f)
 
 				)
 
