@@ -1,6 +1,5 @@
 using QuaroRio.Core;
 using UnityEngine;
-using Resources = QuaroRio.Core.Resources;
 
 namespace QuaroRio.Application.Entities {
     /// <summary>

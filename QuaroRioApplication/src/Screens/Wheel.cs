@@ -5,7 +5,6 @@ using Controller = QuaroRio.Application.Controller;
 using DisplayWheel = QuaroRio.Application.Misc.DisplayWheel;
 using Item = QuaroRio.Application.Misc.Item;
 
-using Node = QuaroRio.Entities.Node;
 using Button = QuaroRio.Entities.Button;
 using Text = QuaroRio.Entities.Text;
 

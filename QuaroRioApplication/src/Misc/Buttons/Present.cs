@@ -19,7 +19,6 @@ namespace QuaroRio.Application.Misc.Buttons
     using Ad = QuaroRio.Platform.Ad;
 
     using Button = QuaroRio.Entities.Button;
-    using Cache = QuaroRio.Platform.Firebase.Cache;
 
     /// <summary>
     /// Timed gift button. NORMAL shows a countdown; ACTIVE pulses until it is tapped and claimed.

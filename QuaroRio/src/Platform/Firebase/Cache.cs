@@ -1,9 +1,0 @@
-namespace QuaroRio.Platform.Firebase
-{
-	/// <summary>
-	/// The remote-config cache group, named by the game's aliases.
-	/// </summary>
-	public static class Cache
-	{
-	}
-}
