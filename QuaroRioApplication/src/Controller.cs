@@ -9,9 +9,9 @@ namespace QuaroRio.Application
     using QuaroRio.Application.Popups;
 
     /// <summary>
-    /// Owns the game state: each change records the state left in p, runs the environment hook of
-    /// the new state plus the hooks the environment does not fan out, and every frame runs the
-    /// environment update of the current state.
+    /// Owns the game state: each change records the state left in previousState, runs the
+    /// environment hook of the new state plus the hooks the environment does not fan out, and
+    /// every frame runs the environment update of the current state.
     /// </summary>
     public class Controller : Node
     {
@@ -35,7 +35,7 @@ namespace QuaroRio.Application
         [HideInInspector]
         public State state;
         [HideInInspector]
-        public State p;
+        public State previousState;
 
         [Header("Controller references")]
         public Environment environment;
@@ -133,9 +133,9 @@ namespace QuaroRio.Application
         }
 
         /// <summary>
-        /// NONE has no scene of its own: it leads back to the menu, with p telling the menu which
-        /// state was left. A change to the current state is skipped. Callers only pass a delay of
-        /// 0, so the change always runs at once.
+        /// NONE has no scene of its own: it leads back to the menu, with previousState telling the
+        /// menu which state was left. A change to the current state is skipped. Callers only pass
+        /// a delay of 0, so the change always runs at once.
         /// </summary>
         public virtual void ChangeState(State state, float delay = 0)
         {
@@ -149,7 +149,7 @@ namespace QuaroRio.Application
                 return;
             }
 
-            p = this.state;
+            previousState = this.state;
             this.state = state;
 
             switch (state)
@@ -174,7 +174,7 @@ namespace QuaroRio.Application
                     controllers.songs.OnGame();
                     // A revive continues the run it interrupted, so it starts no new mission
                     // attempt.
-                    if (p != State.REVIVE)
+                    if (previousState != State.REVIVE)
                     {
                         controllers.mission.OnGame();
                     }
@@ -183,7 +183,7 @@ namespace QuaroRio.Application
                     // The mission closes only when a run ends, not when the finish screen passes
                     // through FINISH a second time. The generator resets after the finish screen
                     // has read the level progress.
-                    if (p == State.GAME || p == State.REVIVE)
+                    if (previousState == State.GAME || previousState == State.REVIVE)
                     {
                         controllers.mission.OnFinish();
                     }

@@ -85,9 +85,10 @@ namespace QuaroRio.Application
                     controller.environment.background.Fade(0.5, 0)
                 );
 
-                // Branches on controller.p: MENU does no setup, REVIVE keeps the existing tower
-                // and resumes the character, and every other state resets and rebuilds the run.
-                switch (controller.p)
+                // Branches on controller.previousState: MENU does no setup, REVIVE keeps the
+                // existing tower and resumes the character, and every other state resets and
+                // rebuilds the run.
+                switch (controller.previousState)
                 {
                     default:
                         Reset();
@@ -129,7 +130,7 @@ namespace QuaroRio.Application
 
             // From STORE the run restarts straight into GAME; from GAME or REVIVE an ad runs
             // first, and its completion resets everything and returns to MENU.
-            switch (controller.p)
+            switch (controller.previousState)
             {
                 default:
                     controller.screens.finish.Show(null);

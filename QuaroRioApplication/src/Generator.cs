@@ -33,7 +33,7 @@ namespace QuaroRio.Application
         /// </summary>
         public virtual void OnMenu()
         {
-            switch(controller.p)
+            switch(controller.previousState)
             {
                 case Controller.State.NONE:
                 case Controller.State.MENU:
@@ -59,7 +59,7 @@ namespace QuaroRio.Application
         {
             // Coming from FINISH or REVIVE also resets; REVIVE reaches here only through paths
             // that are not the tower-keeping branch in Environment.OnGame.
-            switch (controller.p)
+            switch (controller.previousState)
             {
                 case Controller.State.NONE:
                 case Controller.State.MENU:

@@ -143,7 +143,7 @@ namespace QuaroRio.Application.Popups
                                 resultCallback(false);
                                 break;
                             }
-                            switch (controller.p)
+                            switch (controller.previousState)
                             {
                                 case Controller.State.MENU:
                                     Show(() =>

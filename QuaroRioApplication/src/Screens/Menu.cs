@@ -48,7 +48,7 @@ namespace QuaroRio.Application.Screens
 
             // Menu music fades in only when coming from the states listed here. From any other
             // state, such as STORE or MORE, the music already playing is left alone.
-            switch (controller.p)
+            switch (controller.previousState)
             {
                 case Controller.State.NONE:
                 case Controller.State.GAME:

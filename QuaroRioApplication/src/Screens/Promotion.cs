@@ -192,11 +192,11 @@ namespace QuaroRio.Application.Screens
         // callback button
         public virtual void OnClose()
         {
-            // The next state depends on controller.p: from GAME or REVIVE it goes to FINISH, from
-            // NONE it stays, anything else resets to NONE.
+            // The next state depends on controller.previousState: from GAME or REVIVE it goes to
+            // FINISH, from NONE it stays, anything else resets to NONE.
             Hide(() => 
             {
-                switch(controller.p)
+                switch(controller.previousState)
                 {
                     case Controller.State.NONE:
                         break;
