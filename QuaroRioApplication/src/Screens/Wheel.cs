@@ -64,10 +64,10 @@ namespace QuaroRio.Application.Screens
             this.background.Create();
             // The background starts fully transparent and fades in over 0.2s. OnShow runs only
             // after this fade finishes.
-            this.background.SetFade(0L);
+            this.background.SetFade(0);
             this.background.Sequence(new DG.Tweening.Tween[]
             {
-                this.background.Fade(0.2, 1L),
+                this.background.Fade(0.2, 1),
                 this.background.Finish(() =>
                 {
                     OnShow();
@@ -75,26 +75,26 @@ namespace QuaroRio.Application.Screens
             });
 
             this.decoration.Create();
-            this.decoration.SetPosition(0, 400L);
+            this.decoration.SetPosition(0, 400);
             this.decoration.Sequence(new DG.Tweening.Tween[]
             {
-                this.decoration.Move(0.6, 0L, 90L, 0L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f)
+                this.decoration.Move(0.6, 0, 90, 0).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f)
             });
 
             this.texts.title.Create();
             // The title starts at y=90 and moves by -245, so it settles at y=-155. The close
             // button uses the same offsets.
-            this.texts.title.SetPosition(0, 90L);
+            this.texts.title.SetPosition(0, 90);
             this.texts.title.Sequence(new DG.Tweening.Tween[]
             {
-                this.texts.title.MoveBy(0.6, 0L, -245L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f)
+                this.texts.title.MoveBy(0.6, 0, -245).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f)
             });
 
             this.buttons.close.Create();
-            this.buttons.close.SetPosition(110, 90L);
+            this.buttons.close.SetPosition(110, 90);
             this.buttons.close.Sequence(new DG.Tweening.Tween[]
             {
-                this.buttons.close.MoveBy(0.6, 0L, -245L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                this.buttons.close.MoveBy(0.6, 0, -245).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                 this.buttons.close.Finish(() =>
                 {
                     // The close button stays unclickable until its intro animation has finished.
@@ -107,72 +107,72 @@ namespace QuaroRio.Application.Screens
             if(Storage.GetInt("wheel.time") - Times.Now() <= 0)
             {
                 this.buttons.action1.Create();
-                this.buttons.action1.SetFade(0L);
+                this.buttons.action1.SetFade(0);
                 // The button starts at y=150 with zero fade. Its move by 200 (ending at y=350) and
                 // its fade to 1 are passed to Spawn as separate sequences.
-                this.buttons.action1.SetPosition(0, 150L);
+                this.buttons.action1.SetPosition(0, 150);
                 this.buttons.action1.SetInteractions(true);
                 this.buttons.action1.Spawn(new DG.Tweening.Tween[]
                 {
                     this.buttons.action1.Sequence(new DG.Tweening.Tween[]
                     {
-                        this.buttons.action1.MoveBy(0.6, 0L, 200L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                        this.buttons.action1.MoveBy(0.6, 0, 200).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                     }),
                     this.buttons.action1.Sequence(new DG.Tweening.Tween[]
                     {
-                        this.buttons.action1.Fade(0.6, 1L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                        this.buttons.action1.Fade(0.6, 1).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                     })
                 });
 
                 this.wheel.Create();
-                this.wheel.SetPosition(0, 50L);
-                this.wheel.SetScale(0L);
+                this.wheel.SetPosition(0, 50);
+                this.wheel.SetScale(0);
                 this.wheel.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.wheel.Scale(0.1, 1L)
+                    this.wheel.Scale(0.1, 1)
                 });
             }
             else
             {
                 this.buttons.action2.Create();
-                this.buttons.action2.SetFade(0L);
-                this.buttons.action2.SetPosition(0, 150L);
+                this.buttons.action2.SetFade(0);
+                this.buttons.action2.SetPosition(0, 150);
                 this.buttons.action2.SetInteractions(true);
                 this.buttons.action2.Spawn(new DG.Tweening.Tween[]
                 {
                     this.buttons.action2.Sequence(new DG.Tweening.Tween[]
                     {
-                        this.buttons.action2.MoveBy(0.6, 0L, 200L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                        this.buttons.action2.MoveBy(0.6, 0, 200).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                     }),
                     this.buttons.action2.Sequence(new DG.Tweening.Tween[]
                     {
-                        this.buttons.action2.Fade(0.6, 1L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                        this.buttons.action2.Fade(0.6, 1).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                     })
                 });
 
                 this.counter.Create();
-                this.counter.SetFade(0L);
+                this.counter.SetFade(0);
                 // The counter starts at y=430 and rises by 100 to y=530. The wheel sits at y=100
                 // in this branch to leave room for it.
-                this.counter.SetPosition(0, 430L);
+                this.counter.SetPosition(0, 430);
                 this.counter.Spawn(new DG.Tweening.Tween[]
                 {
                     this.counter.Sequence(new DG.Tweening.Tween[]
                     {
-                        this.counter.MoveBy(0.6, 0L, 100L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                        this.counter.MoveBy(0.6, 0, 100).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                     }),
                     this.counter.Sequence(new DG.Tweening.Tween[]
                     {
-                        this.counter.Fade(0.6, 1L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                        this.counter.Fade(0.6, 1).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                     })
                 });
 
                 this.wheel.Create();
-                this.wheel.SetPosition(0, 100L);
-                this.wheel.SetScale(0L);
+                this.wheel.SetPosition(0, 100);
+                this.wheel.SetScale(0);
                 this.wheel.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.wheel.Scale(0.1, 1L)
+                    this.wheel.Scale(0.1, 1)
                 });
             }
             
@@ -192,7 +192,7 @@ namespace QuaroRio.Application.Screens
         {
             this.wheel.Sequence(new DG.Tweening.Tween[]
             {
-                this.wheel.Move(0.6, 0L, 50L, 0L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f)
+                this.wheel.Move(0.6, 0, 50, 0).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f)
             });
 
             // Tweens still running are stopped so they do not compete with the exit tweens.
@@ -201,7 +201,7 @@ namespace QuaroRio.Application.Screens
             {
                 this.counter.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.counter.MoveBy(0.2, 0L, -100L).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
+                    this.counter.MoveBy(0.2, 0, -100).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
                     this.counter.Finish(() =>
                     {
                         this.counter.Destroy();
@@ -210,7 +210,7 @@ namespace QuaroRio.Application.Screens
                 }),
                 this.counter.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.counter.Fade(0.2, 0L).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
+                    this.counter.Fade(0.2, 0).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
                     this.counter.Name("animation")
                 })
             });
@@ -223,29 +223,29 @@ namespace QuaroRio.Application.Screens
             {
                 this.buttons.action2.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.buttons.action2.MoveBy(0.2, 0L, -100L).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
+                    this.buttons.action2.MoveBy(0.2, 0, -100).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
                 }),
                 this.buttons.action2.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.buttons.action2.Fade(0.2, 0L).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
+                    this.buttons.action2.Fade(0.2, 0).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
                 })
             });
 
             this.buttons.action1.Create();
-            this.buttons.action1.SetFade(0L);
-            this.buttons.action1.SetPosition(0, 150L);
+            this.buttons.action1.SetFade(0);
+            this.buttons.action1.SetPosition(0, 150);
             this.buttons.action1.SetInteractions(true);
             this.buttons.action1.Spawn(new DG.Tweening.Tween[]
             {
                 this.buttons.action1.Sequence(new DG.Tweening.Tween[]
                 {
                     this.buttons.action1.Delay(0.5),
-                    this.buttons.action1.MoveBy(0.6, 0L, 200L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                    this.buttons.action1.MoveBy(0.6, 0, 200).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                 }),
                 this.buttons.action1.Sequence(new DG.Tweening.Tween[]
                 {
                     this.buttons.action1.Delay(0.5),
-                    this.buttons.action1.Fade(0.6, 1L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                    this.buttons.action1.Fade(0.6, 1).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                 })
             });
         }
@@ -263,11 +263,11 @@ namespace QuaroRio.Application.Screens
             {
                 this.buttons.action1.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.buttons.action1.MoveBy(0.2, 0L, -100L).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
+                    this.buttons.action1.MoveBy(0.2, 0, -100).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
                 }),
                 this.buttons.action1.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.buttons.action1.Fade(0.2, 0L).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
+                    this.buttons.action1.Fade(0.2, 0).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
                 })
             });
 
@@ -277,11 +277,11 @@ namespace QuaroRio.Application.Screens
             {
                 this.buttons.action2.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.buttons.action2.MoveBy(0.2, 0L, -100L).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
+                    this.buttons.action2.MoveBy(0.2, 0, -100).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
                 }),
                 this.buttons.action2.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.buttons.action2.Fade(0.2, 0L).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
+                    this.buttons.action2.Fade(0.2, 0).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
                 })
             });
 
@@ -290,7 +290,7 @@ namespace QuaroRio.Application.Screens
             {
                 this.counter.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.counter.MoveBy(0.2, 0L, -100L).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
+                    this.counter.MoveBy(0.2, 0, -100).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f),
                     this.counter.Finish(() =>
                     {
                         this.counter.Destroy();
@@ -304,7 +304,7 @@ namespace QuaroRio.Application.Screens
                 }),
                 this.counter.Sequence(new DG.Tweening.Tween[]
                 {
-                    this.counter.Fade(0.2, 0L).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f), this.counter.Name("animation")
+                    this.counter.Fade(0.2, 0).SetEase(DG.Tweening.Ease.InElastic, 0f, 0.6f), this.counter.Name("animation")
                 })
             });
         }
@@ -343,7 +343,7 @@ namespace QuaroRio.Application.Screens
             this.wheel.Sequence(new DG.Tweening.Tween[]
             {
                 this.wheel.Delay(2.5),
-                this.wheel.Move(0.6, 0L, 100L, 0L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                this.wheel.Move(0.6, 0, 100, 0).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                 this.wheel.Finish(() =>
                 {
                     // This guard keeps the counter from being created a second time if it already
@@ -351,36 +351,36 @@ namespace QuaroRio.Application.Screens
                     if(!this.counter.states.create)
                     {
                         this.counter.Create();
-                        this.counter.SetFade(0L);
-                        this.counter.SetPosition(0, 430L);
+                        this.counter.SetFade(0);
+                        this.counter.SetPosition(0, 430);
                         this.counter.Spawn(new DG.Tweening.Tween[]
                         {
                             this.counter.Sequence(new DG.Tweening.Tween[]
                             {
-                                this.counter.MoveBy(0.6, 0L, 100L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                                this.counter.MoveBy(0.6, 0, 100).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                             }),
                             this.counter.Sequence(new DG.Tweening.Tween[]
                             {
-                                this.counter.Fade(0.6, 1L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                                this.counter.Fade(0.6, 1).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                             })
                         });
                     }
                     
                     this.buttons.action2.Create();
-                    this.buttons.action2.SetFade(0L);
-                    this.buttons.action2.SetPosition(0, 150L);
+                    this.buttons.action2.SetFade(0);
+                    this.buttons.action2.SetPosition(0, 150);
                     this.buttons.action2.SetInteractions(true);
                     this.buttons.action2.Spawn(new DG.Tweening.Tween[]
                     {
                         this.buttons.action2.Sequence(new DG.Tweening.Tween[]
                         {
                             this.buttons.action2.Delay(0.5),
-                            this.buttons.action2.MoveBy(0.6, 0L, 200L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                            this.buttons.action2.MoveBy(0.6, 0, 200).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                         }),
                         this.buttons.action2.Sequence(new DG.Tweening.Tween[]
                         {
                             this.buttons.action2.Delay(0.5),
-                            this.buttons.action2.Fade(0.6, 1L).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
+                            this.buttons.action2.Fade(0.6, 1).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f),
                         })
                     });
                 })
@@ -423,10 +423,10 @@ namespace QuaroRio.Application.Screens
                     // its starting x. The screen closes after the shake.
                     this.buttons.action2.Sequence(new DG.Tweening.Tween[]
                     {
-                        this.buttons.action2.MoveBy(0.1, 10L, 0L).SetEase(DG.Tweening.Ease.InSine),
-                        this.buttons.action2.MoveBy(0.1, -20L, 0L).SetEase(DG.Tweening.Ease.InSine),
-                        this.buttons.action2.MoveBy(0.1, 20L, 0L).SetEase(DG.Tweening.Ease.InSine),
-                        this.buttons.action2.MoveBy(0.1, -10L, 0L).SetEase(DG.Tweening.Ease.InSine),
+                        this.buttons.action2.MoveBy(0.1, 10, 0).SetEase(DG.Tweening.Ease.InSine),
+                        this.buttons.action2.MoveBy(0.1, -20, 0).SetEase(DG.Tweening.Ease.InSine),
+                        this.buttons.action2.MoveBy(0.1, 20, 0).SetEase(DG.Tweening.Ease.InSine),
+                        this.buttons.action2.MoveBy(0.1, -10, 0).SetEase(DG.Tweening.Ease.InSine),
                         this.buttons.action2.Finish(() =>
                         {
                             OnClose();
