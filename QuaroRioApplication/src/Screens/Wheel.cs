@@ -32,8 +32,8 @@ namespace QuaroRio.Application.Screens
         }
 
         [Header("Wheel references")]
-        public new Buttons buttons;
-        public new Texts texts;
+        public Buttons buttons;
+        public Texts texts;
 
         [Header("Wheel references")]
         public Node background;
